@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class LeggyPhysical : MonoBehaviour
+{
+	public MrLegController mrLegs;
+
+	void Start ()
+	{
+		
+	}
+	
+	void Update ()
+	{
+		// A foot inside this box pushes the body away from that foot with a fixed force of 100.
+		if (GetComponent<BoxCollider> ().bounds.Contains (mrLegs.lFoot.transform.position)) {
+			Vector3 dif = transform.position - mrLegs.lFoot.transform.position;
+			dif.Normalize ();
+			dif *= 100;
+			Vector3 pos = mrLegs.lFoot.transform.position;
+			// AddForceAtPosition takes a world position; this passes one relative to the body.
+			pos -= transform.position;
+			GetComponent<Rigidbody> ().AddForceAtPosition (dif, pos);
+
+		}
+		
+		if (GetComponent<BoxCollider> ().bounds.Contains (mrLegs.rFoot.transform.position)) {
+			Vector3 dif = transform.position - mrLegs.rFoot.transform.position;
+			dif.Normalize ();
+			dif *= 100;
+			Vector3 pos = mrLegs.rFoot.transform.position;
+			pos -= transform.position;
+			GetComponent<Rigidbody> ().AddForceAtPosition (dif, pos);
+			
+		}
+		
+		
+		
+	}
+}
