@@ -9,9 +9,9 @@ public class UpdateResultText : MonoBehaviour
 
 	void Update()
 	{
-		if(GameGlobals.subMode == GameGlobals.SubGameMode.eWin)
+		if(GameGlobals.subMode == GameGlobals.GameSubMode.Win)
 		{
-			// Any sub-mode other than eWin is shown as a fail.
+			// Any sub-mode other than Win is shown as a fail.
 			GetComponent<TextMesh>().text = "Well Done!\nCompletion Time: " + Mathf.FloorToInt(GameGlobals.gameTime);
 		}
 		else

@@ -1,0 +1,19 @@
+// Stand-in for Unity's UnityEngine.Ray (not the real engine): only what the game's scripts call.
+using System;
+using System.Globalization;
+
+namespace UnityEngine {
+	// A half-line from origin; the direction is stored normalized.
+	public struct Ray {
+		Vector3 m_Origin, m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+
+		public Vector3 origin { get => m_Origin; set => m_Origin = value; }
+		public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
+
+		public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
+
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", m_Origin, m_Direction);
+	}
+}
