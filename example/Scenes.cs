@@ -32,7 +32,7 @@ public static class Scenes {
 	// A flat stretch of ground on a far-off planet's pole (gravity straight down, away from its centre up).
 	public static GravityCentre Planet(float groundLength = 200) {
 		GravityCentre centre = Make("GravityCentre", new Vector3(0, -1000, 0)).AddComponent<GravityCentre>();
-		Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(groundLength, 1, 10));
+		Box("Ground", new Vector3(0, -5, 0), new Vector3(groundLength, 10, 10));
 		return centre;
 	}
 

@@ -42,7 +42,7 @@ public class DropShadow : MonoBehaviour
 		// GravDir points upward from the surface here, as it is negated to drop.
 		Vector3 dropDir = -GravCentre.GravDir(startPos);
 		// Starts the ray 2.5 units above the owner so ground just under the feet is still hit.
-		startPos += dropDir * 2.5f;
+		startPos -= dropDir * 2.5f;
 		Ray ray = new Ray(startPos , dropDir);		
 		RaycastHit hit;
 		float maxShadowRange = 7.0f;

@@ -318,17 +318,18 @@ public class WorldShadowTests : WorldTest {
 	public void ShadowLiesOnTheGroundUnderItsOwnerDarkerWhenCloser() {
 		Scenes.Planet();
 		Scenes.Make("Camera", new Vector3(5, 3, -20)).AddComponent<Camera>();
-		Transform owner = Scenes.Make("Owner", new Vector3(5, 3, 0)).transform;
+		Transform owner = Scenes.Make("Owner", new Vector3(5, 1, 0)).transform;
 		DropShadow s = Scenes.Shown(Scenes.Make("Shadow", Vector3.zero)).gameObject.AddComponent<DropShadow>();
 		s.ShadowOwner = owner;
-		s.ShadowOwnerFootL = Scenes.Make("FootL", new Vector3(4.8f, 2.1f, 0), owner).transform;
-		s.ShadowOwnerFootR = Scenes.Make("FootR", new Vector3(5.2f, 2.1f, 0), owner).transform;
+		s.ShadowOwnerFootL = Scenes.Make("FootL", new Vector3(4.8f, 0.1f, 0), owner).transform;
+		s.ShadowOwnerFootR = Scenes.Make("FootR", new Vector3(5.2f, 0.1f, 0), owner).transform;
 		Material m = s.GetComponent<MeshRenderer>().sharedMaterial;
 		Frames.Step(1);
 		Near(new Vector3(5, 0, 0), s.transform.position, 0.05f);
 		Near(Vector3.right, s.transform.forward);
 		float low = m.GetColor("_LightColour0").a;
-		owner.position = new Vector3(5, 4, 0);
+		Assert.Equal(0.5f, low, 3);
+		owner.position = new Vector3(5, 2, 0);
 		Frames.Step(1);
 		Assert.Equal(low - 1 / 7f, m.GetColor("_LightColour0").a, 3);
 		Assert.True(m.GetColor("_LightColour0").a > 0);
