@@ -22,11 +22,6 @@ namespace UnityEngine {
 		}
 
 		// Boxes that touch count as intersecting.
-		public bool Intersects(Bounds o) {
-			Vector3 a0 = min, a1 = max, b0 = o.min, b1 = o.max;
-			return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
-		}
-
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
 	}
 }

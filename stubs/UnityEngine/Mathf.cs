@@ -7,7 +7,6 @@ namespace UnityEngine {
 		public const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) => MathF.Abs(f);
 		public static float Min(float a, float b) => a < b ? a : b;
@@ -20,7 +19,6 @@ namespace UnityEngine {
 		public static float Sin(float f) => MathF.Sin(f);
 		public static float Cos(float f) => MathF.Cos(f);
 		public static float Tan(float f) => MathF.Tan(f);
-		public static float Asin(float f) => MathF.Asin(f);
 		public static float Acos(float f) => MathF.Acos(f);
 		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 		public static int FloorToInt(float f) => (int)MathF.Floor(f);

@@ -50,23 +50,6 @@ namespace UnityEngine {
 			AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
-		// Degrees in [0, 360) such that Euler(eulerAngles) gives this rotation.
-		public Vector3 eulerAngles {
-			get {
-				Vector3 f = this * Vector3.forward, r = this * Vector3.right, u = this * Vector3.up;
-				float ex = MathF.Asin(Mathf.Clamp(-f.y, -1, 1)), ey, ez;
-				if (MathF.Abs(f.y) < 0.99999f) {
-					ey = MathF.Atan2(f.x, f.z);
-					ez = MathF.Atan2(r.y, u.y);
-				} else {
-					ey = MathF.Atan2(-r.z, r.x);
-					ez = 0;
-				}
-				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-			}
-			set { this = Euler(value); }
-		}
-		static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; return a >= 360f ? 0 : a; }
 
 		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 		// Rotation whose +z axis is forward and whose +y axis is as close to upwards as possible.
