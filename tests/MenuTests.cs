@@ -278,7 +278,7 @@ public class MenuScreenTests : MenuTest {
 		Click(Vector3.zero);
 		Assert.True(click.isPlaying);
 		Assert.False(GameOptions.SoundOn);
-		click.Stop();
+		click.Pause();
 		Click(Vector3.zero);
 		Assert.False(click.isPlaying);
 		Assert.True(GameOptions.SoundOn);
@@ -348,7 +348,7 @@ public class MenuScreenTests : MenuTest {
 		Assert.Equal(0.25f, quiet.volume);
 		Assert.Equal(1f, full.volume);
 		AudioSource[] sources = { sounds.CollectSound, sounds.FootStepSound, sounds.JumpSound, sounds.DieSound };
-		foreach (AudioSource s in sources) s.Stop();
+		foreach (AudioSource s in sources) s.Pause();
 		for (int i = 0; i < 4; i++) {
 			sounds.PlaySound((SoundEffects.SoundEffect)i);
 			Assert.Equal(i + 1, sources.Count(s => s.isPlaying));
@@ -372,7 +372,7 @@ public class MenuScreenTests : MenuTest {
 		Assert.False(stopped.isPlaying);
 		GameOptions.SoundOn = false;
 		SoundEffects sounds = Object.FindObjectOfType<SoundEffects>();
-		sounds.JumpSound.Stop();
+		sounds.JumpSound.Pause();
 		sounds.PlaySound(SoundEffects.SoundEffect.Jump);
 		Assert.False(sounds.JumpSound.isPlaying);
 	}

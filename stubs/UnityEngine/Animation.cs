@@ -59,14 +59,10 @@ namespace UnityEngine {
 
 	public class AnimationCurve {
 		Keyframe[] _keys;
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		// Kept sorted by time.
-		public Keyframe[] keys {
-			get { return (Keyframe[])_keys.Clone(); }
-			set {
-				_keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-				Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
-			}
+		public AnimationCurve(params Keyframe[] keys) {
+			_keys = (Keyframe[])keys.Clone();
+			Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
 		}
 
 		// Linear between keys, held at the first and last values outside them, 0 with no keys.

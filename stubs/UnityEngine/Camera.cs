@@ -4,7 +4,6 @@ using System.Linq;
 namespace UnityEngine {
 	public class Camera : Behaviour {
 		public Color backgroundColor = Color.black;
-		public float fieldOfView = 60;
 
 		public static Camera main {
 			get {
@@ -14,7 +13,7 @@ namespace UnityEngine {
 		}
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
-		float Tan { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
+		float Tan { get { return Mathf.Tan(30 * Mathf.Deg2Rad); } }
 
 		public Vector3 WorldToScreenPoint(Vector3 p) {
 			Vector3 v = Quaternion.Inverse(transform.rotation) * (p - transform.position);

@@ -16,9 +16,9 @@ namespace UnityEngine {
 				.SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray());
 		}
 
-		static void Send(string message, bool needStarted = true) {
+		static void Send(string message) {
 			foreach (MonoBehaviour mb in Behaviours().ToArray())
-				if (mb && mb.enabled && mb.gameObject.activeInHierarchy && (mb.started || !needStarted)) Messages.Send(mb, message);
+				if (mb && mb.enabled && mb.gameObject.activeInHierarchy && mb.started) Messages.Send(mb, message);
 		}
 
 		public static void Step(int frames = 1) {

@@ -38,7 +38,6 @@ namespace UnityEngine {
 		public static bool GetButtonDown(string name) { return lastFrame.Contains(name) && !heldBefore.Contains(name); }
 		public static bool GetButtonUp(string name) { return !lastFrame.Contains(name) && heldBefore.Contains(name); }
 		public static bool GetKey(string name) { return GetButton(name); }
-		public static bool GetMouseButton(int button) { return GetButton("mouse" + button); }
 		public static bool GetMouseButtonDown(int button) { return GetButtonDown("mouse" + button); }
 		public static bool GetMouseButtonUp(int button) { return GetButtonUp("mouse" + button); }
 		public static int touchCount { get { return touches.Length; } }

@@ -3,10 +3,8 @@ using System;
 
 namespace UnityEngine {
 	public static class Mathf {
-		public const float PI = MathF.PI;
 		public const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
-		public const float Infinity = float.PositiveInfinity;
 
 		public static float Abs(float f) => MathF.Abs(f);
 		public static float Min(float a, float b) => a < b ? a : b;
@@ -15,16 +13,10 @@ namespace UnityEngine {
 		public static float Clamp01(float value) => value < 0 ? 0 : value > 1 ? 1 : value;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Sign(float f) => f >= 0 ? 1f : -1f;
-		public static float Sqrt(float f) => MathF.Sqrt(f);
 		public static float Sin(float f) => MathF.Sin(f);
-		public static float Cos(float f) => MathF.Cos(f);
 		public static float Tan(float f) => MathF.Tan(f);
-		public static float Acos(float f) => MathF.Acos(f);
-		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 		public static int FloorToInt(float f) => (int)MathF.Floor(f);
 		// Half-way values go to the even integer, as Math.Round does.
 		public static int RoundToInt(float f) => (int)MathF.Round(f);
-		public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0, length);
-		public static float PingPong(float t, float length) => length - MathF.Abs(Repeat(t, length * 2) - length);
 	}
 }

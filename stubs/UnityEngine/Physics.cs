@@ -67,7 +67,6 @@ namespace UnityEngine {
 	public class Collision {
 		public ContactPoint[] contacts;
 		public GameObject gameObject;
-		public Collider collider;
 	}
 
 	public struct RaycastHit {
@@ -105,14 +104,13 @@ namespace UnityEngine {
 							continue;
 						}
 						int axis = overlap.x <= overlap.y && overlap.x <= overlap.z ? 0 : overlap.y <= overlap.z ? 1 : 2;
-						float side = Mathf.Sign(a.center[axis] - b.center[axis]);
 						Vector3 normal = Vector3.zero;
-						normal[axis] = side == 0 ? 1 : side;
+						normal[axis] = Mathf.Sign(a.center[axis] - b.center[axis]);
 						body.position += normal * overlap[axis];
 						float into = Vector3.Dot(body.velocity, normal);
 						if (into < 0) body.velocity -= normal * into;
 						Vector3 point = body.position - normal * (mine.bounds.extents[axis]);
-						var collision = new Collision { gameObject = other.gameObject, collider = other,
+						var collision = new Collision { gameObject = other.gameObject,
 							contacts = new[] { new ContactPoint { point = point, normal = normal } } };
 						Messages.SendToObject(body.gameObject, first ? "OnCollisionEnter" : "OnCollisionStay", collision);
 					}

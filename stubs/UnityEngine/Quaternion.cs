@@ -51,7 +51,6 @@ namespace UnityEngine {
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
 
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 		// Rotation whose +z axis is forward and whose +y axis is as close to upwards as possible.
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) {
 			Vector3 f = forward.normalized;

@@ -51,14 +51,13 @@ namespace UnityEngine {
 		public int height { get; protected set; }
 	}
 
-	public enum TextureFormat { ARGB32 = 5, RGBA32 = 4 }
+	public enum TextureFormat { ARGB32 }
 
 	public class Texture2D : Texture {
 		readonly Color[] pixels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false) { }
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear) {
-			if (width <= 0 || height <= 0) throw new ArgumentException("Texture2D needs a positive width and height");
 			this.width = width; this.height = height;
 			pixels = new Color[width * height];
 		}
@@ -95,14 +94,14 @@ namespace UnityEngine {
 		// Like Unity, the arrays are copied in and out.
 		static T[] Copy<T>(T[] a) { return a == null ? new T[0] : (T[])a.Clone(); }
 		// Setting the vertices recomputes the bounds; setting bounds overrides them until then.
-		public Vector3[] vertices { get { return Copy(_vertices); } set { _vertices = Copy(value); RecalculateBounds(); } }
+		public Vector3[] vertices { get { return Copy(_vertices); } set { _vertices = Copy(value); Bound(); } }
 		public int[] triangles { get { return Copy(_triangles); } set { _triangles = Copy(value); } }
 		public Vector2[] uv { get { return Copy(_uv); } set { _uv = Copy(value); } }
 		public Vector3[] normals { get { return Copy(_normals); } set { _normals = Copy(value); } }
 		public Color[] colors { get { return Copy(_colors); } set { _colors = Copy(value); } }
 		public Bounds bounds { get; set; }
 
-		public void RecalculateBounds() {
+		void Bound() {
 			if (_vertices.Length == 0) { bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
 			Vector3 lo = _vertices[0], hi = _vertices[0];
 			foreach (Vector3 v in _vertices) {
@@ -127,11 +126,8 @@ namespace UnityEngine {
 		Vector3[] positions = new Vector3[0];
 		public int positionCount { get { return positions.Length; } }
 		// Keeps the positions that still fit; new ones start at zero.
-		public void SetVertexCount(int count) { Array.Resize(ref positions, Math.Max(0, count)); }
-		public void SetPosition(int index, Vector3 position) {
-			if (index < 0 || index >= positions.Length) throw new IndexOutOfRangeException("LineRenderer.SetPosition index " + index + " is outside 0.." + (positions.Length - 1));
-			positions[index] = position;
-		}
+		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
+		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 		public Vector3 GetPosition(int index) { return positions[index]; }
 	}
 }

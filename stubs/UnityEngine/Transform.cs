@@ -1,9 +1,8 @@
 // Stand-in for Unity's UnityEngine.Transform (not the real engine): the parent/child hierarchy with local and world pose.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform _parent;
 
@@ -53,6 +52,5 @@ namespace UnityEngine {
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 }
