@@ -39,6 +39,9 @@ public static class Scenes {
 	// The player as a level needs it: body, capsule, ragdoll, animation with feet and dust, and the sounds.
 	public static CharacterController2D Player(Vector3 position) {
 		GameObject player = Make("Player", position);
+		// Side-on, facing its run direction (+x), and on the "Ignore Raycast" layer so that its own shadow and ground rays pass it.
+		player.transform.rotation = Quaternion.Euler(0, 90, 0);
+		player.layer = 2;
 		player.AddComponent<Rigidbody>().useGravity = false;
 		player.AddComponent<CapsuleCollider>();
 		player.AddComponent<ParticleSystem>();

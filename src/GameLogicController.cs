@@ -115,6 +115,7 @@ public class GameLogicController : MonoBehaviour
 
 		HUDObject.SetActive (true);
 		MenuObject.SetActive (false);
+		GameGlobals.triggerGameStart = false;
 		ResultObject.SetActive (false);
 		// Ninety second limit for a run; past it the result is a fail.
 		if (GameGlobals.gameTime > 90.0f) {

@@ -17,8 +17,6 @@ public class LeggyPhysical : MonoBehaviour
 			dif.Normalize ();
 			dif *= 100;
 			Vector3 pos = mrLegs.lFoot.transform.position;
-			// AddForceAtPosition takes a world position; this passes one relative to the body.
-			pos -= transform.position;
 			GetComponent<Rigidbody> ().AddForceAtPosition (dif, pos);
 
 		}
@@ -28,7 +26,6 @@ public class LeggyPhysical : MonoBehaviour
 			dif.Normalize ();
 			dif *= 100;
 			Vector3 pos = mrLegs.rFoot.transform.position;
-			pos -= transform.position;
 			GetComponent<Rigidbody> ().AddForceAtPosition (dif, pos);
 			
 		}

@@ -112,7 +112,9 @@ public class BootTests : SceneTest {
 		Frames.Step(1);
 		Assert.True(Application.quitRequested);
 		Assert.Equal(0, LevelUnlockLogic.gameCompleted);
-		Assert.False(PlayerPrefs.HasKey("PerfectMoon"));
+		Frames.Reset();
+		Boot();
+		Assert.False(PlayerPrefs.HasKey("GameCompleted"));
 	}
 
 	[Fact]

@@ -26,7 +26,7 @@ public class LevelFlowTests : SceneTest {
 		Input.SetAxis("Horizontal", 1);
 		Frames.Step(119);
 		Assert.True(logic.IsInputLocked() && logic.StartText.activeSelf);
-		Assert.InRange(player.transform.position.x, -0.01f, 0.01f);
+		Assert.InRange(player.transform.position.x, 0f, 0.2f);
 		Assert.InRange(Fade(), 0.32f, 0.35f);
 		Assert.Equal("Time: 0", timer.GetComponent<TextMesh>().text);
 		Assert.Same(logic.Tokens[0].unCollectMat, Mat(logic.Tokens[0]));

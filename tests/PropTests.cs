@@ -333,6 +333,8 @@ public class PropSceneTests : SceneTest {
 			}).ToArray();
 		Frames.Step(3);
 		Assert.True(boxes[0].velocity.x < -1 && boxes[1].velocity.x > 1);
+		Near(Vector3.zero, boxes[0].angularVelocity);
+		Near(Vector3.zero, boxes[1].angularVelocity);
 		Assert.Equal(Vector3.zero, boxes[2].velocity);
 	}
 

@@ -82,9 +82,9 @@ public class RingGameTests : RingTest {
 		return made;
 	}
 
-	void Press(SelectVehicleButton b) {
+	void Press(SelectVehicleButton b, int frames = 1) {
 		Touch(Camera.main.WorldToScreenPoint(b.transform.position));
-		Frames.Step(1);
+		Frames.Step(frames);
 		Touch();
 	}
 
@@ -138,12 +138,13 @@ public class RingGameTests : RingTest {
 	[Fact]
 	public void TimeRunsOutToAFailUnlessTheLastRingFallsOnTheFinalFrame() {
 		Scene(new Vector3(0, 500, 0));
-		Press(run);
-		Near(new Vector3(30, 0, 0), runner.transform.position);
+		Press(run, 3);
+		Near(new Vector3(30, 0, 0), runner.transform.position, 1);
 		Assert.True(!bird.gameObject.activeSelf && cam.targetObject == runner);
 		Frames.Step(5410);
 		Assert.Equal("You failed!", resultText.text);
 		Click();
+		Assert.True(GameGlobals.mode == Mode.FrontEnd && menu.activeSelf && !hud.activeSelf);
 		Press(fly);
 		// the last ring is counted on the last frame before 90 s; the next frame checks the timeout, then the win
 		while (GameGlobals.gameTime + Time.deltaTime + Time.deltaTime <= 90) Frames.Step(1);

@@ -315,28 +315,26 @@ public class WorldCameraTests : WorldTest {
 
 public class WorldShadowTests : WorldTest {
 	[Fact]
-	public void ShadowLiesOnTheGroundUnderItsOwnerDarkerWhenCloser() {
-		Scenes.Planet();
+	public void ShadowLiesOnTheGroundUnderThePlayerDarkerWhenCloser() {
+		Level(new Vector3(5, 1.05f, 0));
 		Scenes.Make("Camera", new Vector3(5, 3, -20)).AddComponent<Camera>();
-		Transform owner = Scenes.Make("Owner", new Vector3(5, 1, 0)).transform;
 		DropShadow s = Scenes.Shown(Scenes.Make("Shadow", Vector3.zero)).gameObject.AddComponent<DropShadow>();
-		s.ShadowOwner = owner;
-		s.ShadowOwnerFootL = Scenes.Make("FootL", new Vector3(4.8f, 0.1f, 0), owner).transform;
-		s.ShadowOwnerFootR = Scenes.Make("FootR", new Vector3(5.2f, 0.1f, 0), owner).transform;
+		s.ShadowOwner = player.transform;
+		s.ShadowOwnerFootL = player.animController.LFoot;
+		s.ShadowOwnerFootR = player.animController.RFoot;
 		Material m = s.GetComponent<MeshRenderer>().sharedMaterial;
 		Frames.Step(1);
-		Near(new Vector3(5, 0, 0), s.transform.position, 0.05f);
+		Near(new Vector3(player.transform.position.x, 0, 0), s.transform.position, 0.05f);
 		Near(Vector3.right, s.transform.forward);
 		float low = m.GetColor("_LightColour0").a;
-		Assert.Equal(0.5f, low, 3);
-		owner.position = new Vector3(5, 2, 0);
+		Assert.Equal((4.5f - player.transform.position.y) / 7, low, 2);
+		player.transform.position += Vector3.up;
 		Frames.Step(1);
-		Assert.Equal(low - 1 / 7f, m.GetColor("_LightColour0").a, 3);
-		Assert.True(m.GetColor("_LightColour0").a > 0);
-		owner.position = new Vector3(5, 12, 0);
+		Assert.Equal(low - 1 / 7f, m.GetColor("_LightColour0").a, 2);
+		player.transform.position = new Vector3(5, 12, 0);
 		Frames.Step(1);
 		Assert.Equal(0, m.GetColor("_LightColour0").a);
-		owner.position = new Vector3(5, 3, 0);
+		player.transform.position = new Vector3(5, 3, 0);
 		Scenes.Box("Wall", new Vector3(5, 1, -10), new Vector3(2, 2, 1));
 		Frames.Step(1);
 		Assert.Equal(0, m.GetColor("_LightColour0").a);

@@ -99,7 +99,7 @@ namespace UnityEngine {
 
 		public static void LoadLevel(string name) { pending = name; }
 		public static void LoadLevel(int index) { pending = index >= 0 && index < levels.Count ? levels[index] : ""; }
-		public static void Quit() { quitRequested = true; }
+		public static void Quit() { PlayerPrefs.Save(); quitRequested = true; }
 
 		internal static void FinishLoad() {
 			if (pending == null) return;

@@ -127,7 +127,7 @@ namespace UnityEngine {
 			Vector3 o = ray.origin, d = ray.direction;
 			foreach (Collider c in Colliders()) {
 				Bounds b = c.bounds;
-				if (b.Contains(o)) continue;
+				if (c.gameObject.layer == 2 || b.Contains(o)) continue;
 				float near = float.NegativeInfinity, far = float.PositiveInfinity;
 				int hitAxis = 0;
 				bool miss = false;
