@@ -323,7 +323,7 @@ public class BirdController : CameraTrackable {
 		
 		//stabilise by killing lift with up speed
 		float upVelAmt = 0.1f*Vector3.Dot(_velocity,transform.up);
-		rigidbody.AddForce(upVelAmt * transform.up);
+		rigidbody.AddForce(-upVelAmt * transform.up);
 
 		//stabilise by killing lateral lift
 		float rightVelAmt = 1.0f * Vector3.Dot(_velocity,transform.right);

@@ -284,8 +284,8 @@ public class CharacterAnimationController : MonoBehaviour {
 			
 			Vector3 dir = -RFootDir;
 			
-			dir.x += (Random.value)*0.5f;
-			dir.y += (Random.value)*0.5f;
+			dir.x += (Random.value-0.5f)*0.5f;
+			dir.y += (Random.value-0.5f)*0.5f;
 			
 			dir.Normalize();
 			

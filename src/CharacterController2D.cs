@@ -86,7 +86,8 @@ public class CharacterController2D : MonoBehaviour
     {
         if(!ragdollActive)
         {
-            _SoundEffects.PlaySound(SoundEffects.SoundEffect.Die);
+            if(_SoundEffects)
+                _SoundEffects.PlaySound(SoundEffects.SoundEffect.Die);
             animController.AnimSystem.GetComponent<Animation>().enabled =false;
             GetComponent<CapsuleCollider>().enabled = false;
             ragdollRoot.SetActive(true);
@@ -1094,9 +1095,8 @@ public class CharacterController2D : MonoBehaviour
             // platform stops following it.
             if(mp!=null && airTime<0.1f)
             {
-                // The MovingPlatform delta does not update lockedPosition, unlike the other
-                // platform types.
                 transform.position = transform.position + mp.delta;
+                lockedPosition = lockedPosition + mp.delta;
             }
             Circulator circ =_parent.GetComponent<Circulator>();
             wobbler wobble = _parent.GetComponent<wobbler>();
@@ -1119,7 +1119,7 @@ public class CharacterController2D : MonoBehaviour
             MovingBase generic = _parent.GetComponent<MovingBase>();
             if(generic !=null && airTime<0.1f)
             {
-                
+                    prevPos = transform.position;
                     transform.position = transform.position + generic.getDelta(transform.position);
                     lockedPosition = lockedPosition + (transform.position - prevPos);
             }
@@ -1158,9 +1158,10 @@ public class CharacterController2D : MonoBehaviour
         
         bool killLayer1 = collisionInfo.gameObject.GetComponent<DeathSpikes>() != null;
 
-        // Spike contacts are ignored while level input is locked. This call assumes a LevelLogic
-        // exists, unlike Update, which allows a missing one.
-        if (killLayer1 && !FindObjectOfType<LevelLogic>().IsInputLocked())
+        // Spike contacts are ignored while level input is locked, which, as in Update, it is when
+        // there is no LevelLogic.
+        LevelLogic logic = FindObjectOfType<LevelLogic>();
+        if (killLayer1 && logic != null && !logic.IsInputLocked())
         { 
             ActivateRagdoll();
         }
@@ -1189,7 +1190,8 @@ public class CharacterController2D : MonoBehaviour
     {
         bool killLayer1 = collisionInfo.gameObject.GetComponent<DeathSpikes>() != null;
 
-        if (killLayer1 && !FindObjectOfType<LevelLogic>().IsInputLocked())
+        LevelLogic logic = FindObjectOfType<LevelLogic>();
+        if (killLayer1 && logic != null && !logic.IsInputLocked())
         { 
             ActivateRagdoll();
         }

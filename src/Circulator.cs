@@ -38,6 +38,8 @@ public class Circulator : wobbler
 		GravCentre = FindObjectOfType<GravityCentre>();
 		relPos = transform.position - GravCentre.transform.position;
 		origRot = transform.rotation;
+		oldPos = transform.position;
+		oldRot = transform.rotation;
 	}
 	public override void PostWobble()
 	{

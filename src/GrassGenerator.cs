@@ -20,9 +20,8 @@ public class GrassGenerator : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Five vertices per blade on the sphere path; the plane path uses six per blade from the
-		// same budget.
-		maxVerts = MaxGrass * (2 * 2 + 1);
+		// Five vertices per blade on the sphere path, six on the plane path.
+		maxVerts = MaxGrass * (type == GrassType.sphere ? 2 * 2 + 1 : 6);
 		maxIndex = MaxGrass * 6;
 
 		Application.targetFrameRate = 60;
@@ -134,7 +133,7 @@ public class GrassGenerator : MonoBehaviour
 
 		// Six unshared vertices per blade, two triangles, so the index buffer is just 0,1,2,3...
 		// below.
-		for (int i = 0; i < maxVerts - 6; i += 6) {
+		for (int i = 0; i < maxVerts - 5; i += 6) {
 			// This local shadows the grassSize field; plane grass always spreads over 10 times the
 			// object scale.
 			float grassSize = 10.0f;
@@ -183,8 +182,7 @@ public class GrassGenerator : MonoBehaviour
 		}
 
 
-		// With maxVerts = 5 x MaxGrass and maxIndex = 6 x MaxGrass, this fills the first 5/6 of
-		// the index array.
+		// With maxVerts = maxIndex = 6 x MaxGrass, this fills the whole index array.
 		for (int i = 0; i < maxVerts; i += 1) {
 			indices [i] = i;
 		}

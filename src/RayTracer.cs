@@ -116,7 +116,7 @@ public class RayTracer : MonoBehaviour {
 		//As we want to always render, extend the ray to y=0;
 		//origin.y + dir.y*t = 0
 		
-		float t = origin.y / dir.y ;
+		float t = -origin.y / dir.y ;
 		
 		Vector3 pointOfIntersection = origin + dir*t;
 		
@@ -124,7 +124,7 @@ public class RayTracer : MonoBehaviour {
 		Color col = SourceTexture.GetPixelBilinear((pointOfIntersection.x) * mipLevel,(pointOfIntersection.z) * mipLevel);
 		
 		//if our ray is shooting upwards, kill it
-		if (t > 0) 
+		if (t < 0) 
 			col = Color.black;
 		
 		return new Vector4(col.r,col.r,col.r,col.r);

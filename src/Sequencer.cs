@@ -33,15 +33,14 @@ public class Sequencer : MonoBehaviour {
 		
 		// Subtracting rather than zeroing keeps the leftover time, so the bar timing does not
 		// drift.
-		if (localTime > 2) {
+		if (localTime >= 2) {
 			ResetList();
 			localTime -= 2;
 		}
 		
 		//8 squares per bar
 		float secondsPerBeat = 2.0f/8.0f;
-		// Eight steps of 0.25 s each; the index stays in 0 to 7 because localTime is kept at 2 or
-		// less.
+		// Eight steps of 0.25 s each; the index stays in 0 to 7 because localTime is kept below 2.
 		int barIndex = Mathf.FloorToInt(localTime/secondsPerBeat);
 		
 		// Each step fires at most once per bar; the list is cleared when the bar wraps.

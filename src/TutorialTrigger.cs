@@ -44,7 +44,6 @@ public class TutorialTrigger : MonoBehaviour
     void OnDrawGizmos()
     {
         Gizmos.color = new Color(0, 0, 1, 0.2f);
-        // Draws with a fixed radius of 5, not Radius, so the gizmo is wrong if Radius is changed.
-        Gizmos.DrawSphere(transform.position, 5);
+        Gizmos.DrawSphere(transform.position, Radius);
     }
 }

@@ -18,10 +18,11 @@ public class controls  {
 	public void Update() 
 		{
 		
-		// Locking clears X and Jump but leaves Y, fly and the jump edge state as they were.
+		// Locking clears X, Jump and GatedJump but leaves Y, fly and prevJump as they were.
 		if (_locked == true) {
 			X = 0;
 			Jump = false;
+			GatedJump = false;
 			return;
 			}
 		

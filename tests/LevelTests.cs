@@ -94,6 +94,11 @@ public class LevelFlowTests : SceneTest {
 		Assert.False(Find<CharacterController2D>().alive);
 		Tap();
 		Assert.Equal(3, builds);
+
+		// With no SoundEffects in the scene the spikes still start the ragdoll.
+		Load(() => { SpikeLevel(); Find<SoundEffects>().gameObject.SetActive(false); });
+		Frames.Step(185);
+		Assert.True(Find<CharacterController2D>().ragdollRoot.activeSelf);
 	}
 
 	[Fact]
@@ -228,10 +233,12 @@ public class LevelMoveTests : SceneTest {
 		Assert.InRange(Pos(p).x, 28, 30);
 	}
 
+	static BoxCollider ledge;
+
 	static CharacterController2D JumpByLedge(bool cantGrab) {
 		Frames.Reset();
 		CharacterController2D p = Play();
-		BoxCollider ledge = Scenes.Box("Ledge", new Vector3(4, 4, 0), new Vector3(5.6f, 8, 10));
+		ledge = Scenes.Box("Ledge", new Vector3(4, 4, 0), new Vector3(5.6f, 8, 10));
 		if (cantGrab) ledge.gameObject.AddComponent<CantGrab>();
 		LevelFlowTests.Tap();
 		Frames.Step(5);
@@ -248,6 +255,19 @@ public class LevelMoveTests : SceneTest {
 		Frames.Step(70);
 		Assert.InRange(Pos(p).y, 8.9f, 9.1f);
 		Assert.InRange(Pos(p).x, 1.7f, 2.5f);
+
+		// A ledge that starts to move once grabbed carries the hanging player and the climb ends on its new top.
+		p = JumpByLedge(false);
+		Frames.Step(30);
+		MovingPlatform mp = ledge.gameObject.AddComponent<MovingPlatform>();
+		mp.from = Pos(ledge);
+		mp.to = Pos(ledge) + new Vector3(6, 0, 0);
+		mp.speed = 0.5f;
+		Frames.Step(20);
+		Assert.InRange(Pos(p).x - Pos(ledge).x, -4.1f, -3.7f);
+		Frames.Step(50);
+		Assert.InRange(Pos(p).y, 8.9f, 9.1f);
+		Assert.InRange(Pos(p).x - Pos(ledge).x, -2.8f, -2.4f);
 
 		p = JumpByLedge(true);
 		Frames.Step(30);
@@ -325,5 +345,16 @@ public class LevelMoveTests : SceneTest {
 		c.speed = 10;
 		Vector3 at = Quaternion.Euler(new Vector3(0, 0, 61 / 60f)) * new Vector3(0, 1004.5f, 0) + new Vector3(0, -1000, 0);
 		Assert.InRange((Ride(c.gameObject, 61) - at).magnitude, 0, 0.05f);
+
+		// A turned circulator carries a rider that stands on it from the start (and updates first) by its first turn alone.
+		Frames.Reset();
+		Scenes.Planet();
+		CharacterController2D p = Scenes.Player(new Vector3(0, 5.95f, 0));
+		c = Scenes.Box("Platform", new Vector3(0, 4.5f, 0), new Vector3(4, 1, 10)).gameObject.AddComponent<Circulator>();
+		c.transform.rotation = Quaternion.Euler(0, 0, 45);
+		c.infinateLoop = true;
+		c.wobbleMag = 0;
+		Frames.Step(3);
+		Assert.InRange(Pos(p).x - Pos(c.transform).x, -0.1f, 0.1f);
 	}
 }

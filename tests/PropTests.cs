@@ -199,16 +199,15 @@ public class PropEffectTests : SceneTest {
 		Frames.Step(1);
 		Mesh mesh = go.GetComponent<MeshFilter>().mesh;
 		Vector3[] v = mesh.vertices;
-		Assert.Equal(250, v.Length);
-		Assert.Equal(Enumerable.Range(0, 250).Concat(new int[50]), mesh.triangles);
-		for (int i = 0; i < 246; i += 6) {
+		Assert.Equal(300, v.Length);
+		Assert.Equal(Enumerable.Range(0, 300), mesh.triangles);
+		for (int i = 0; i < 300; i += 6) {
 			Assert.True(v[i].y == 0 && Mathf.Abs(v[i].x) <= 12.5f && Mathf.Abs(v[i].z) <= 17.5f);
 			Assert.Equal(5, (v[i + 1] - v[i]).magnitude, 3);
 			Near(Vector3.up * 5, v[i + 2] - v[i]);
 			Near(Vector3.up * 5, v[i + 4] - v[i + 3]);
 			Assert.Equal(v[i + 2], v[i + 5]);
 		}
-		Assert.Equal(Vector3.zero, v[246]);
 		Assert.Equal(Vector3.one, go.transform.localScale);
 	}
 

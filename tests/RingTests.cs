@@ -184,6 +184,15 @@ public class RingBirdTests : RingTest {
 	}
 
 	[Fact]
+	public void SpeedAlongTheBirdsUpIsDampedNotDriven() {
+		BirdController bird = Player<BirdController>(Vector3.zero, 40);
+		Body(bird).velocity = new Vector3(0, 20, 40);
+		Frames.Step(30);
+		// Gravity, drag and the engine alone leave about 17.4 here; driving it leaves 18.2.
+		Assert.InRange(Body(bird).velocity.y, 16f, 17.2f);
+	}
+
+	[Fact]
 	public void EachControlMethodReadsTouchesItsOwnWay() {
 		BirdController[] birds = new[] { BirdController.ControlMethod.Control2Button, BirdController.ControlMethod.ControlAnalogue,
 			BirdController.ControlMethod.Control2ButtonSmooth }.Select((m, i) => {
