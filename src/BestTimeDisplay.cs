@@ -14,19 +14,19 @@ public class BestTimeDisplay : MonoBehaviour {
 	void Update () {
 		
 		
-		int secs = (int)(LevelUnlockLogic.GetBestLevelTime(LevelUnlockLogic.GetCurrentLevel())*100);
+		int hundredths = (int)(LevelUnlockLogic.GetBestLevelTime(LevelUnlockLogic.GetCurrentLevel())*100);
 		// The cast applies before ×100, which leaves hundredths. A time of 12.345 gives 1234 −
 		// 1200 = 34.
-		secs -= (int)LevelUnlockLogic.GetBestLevelTime(LevelUnlockLogic.GetCurrentLevel())*100;
+		hundredths -= (int)LevelUnlockLogic.GetBestLevelTime(LevelUnlockLogic.GetCurrentLevel())*100;
 	
-		// Whole seconds, despite the name; 12.345 shows as "12.34".
-		int mins = (int)LevelUnlockLogic.GetBestLevelTime(LevelUnlockLogic.GetCurrentLevel());
+		// 12.345 shows as "12.34".
+		int seconds = (int)LevelUnlockLogic.GetBestLevelTime(LevelUnlockLogic.GetCurrentLevel());
 		
 		// Any best time of 1000 or more shows as "--".
-		if (mins > 999) //bonk
+		if (seconds > 999) //bonk
 			text.text = "Best Time: --";
 		else
-			text.text = "Best Time: " + mins + "." + secs.ToString("00");
+			text.text = "Best Time: " + seconds + "." + hundredths.ToString("00");
 
 
 	}

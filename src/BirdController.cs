@@ -56,11 +56,11 @@ public class BirdController : CameraTrackable {
 	
 	void UpdateControls()
 	{
-		bool on1 = false; bool on2 = false;
+		bool leftHeld = false; bool rightHeld = false;
 		
 	
-		if(Input.GetKey("a")) on1 = true;
-		if(Input.GetKey("d")) on2 = true;
+		if(Input.GetKey("a")) leftHeld = true;
+		if(Input.GetKey("d")) rightHeld = true;
 
 		
 		// More than three touches move the bird back to its start position.
@@ -74,22 +74,22 @@ public class BirdController : CameraTrackable {
 			Touch touch = Input.GetTouch(i);
 			float slice_point = Camera.main.pixelWidth/2.0f;
 			// A touch exactly on the midline counts for neither side.
-			if (touch.position.x < slice_point) on1 = true;
+			if (touch.position.x < slice_point) leftHeld = true;
 			
 			
-			if (touch.position.x > slice_point) on2 = true;
+			if (touch.position.x > slice_point) rightHeld = true;
 			
 			
 			}
 		
 		
-		if (on1 == true)
+		if (leftHeld == true)
 			leftWing = 1;
 		else
 			leftWing = 0;
 			
 		
-		if (on2 == true)
+		if (rightHeld == true)
 			rightWing = 1;
 		else
 			rightWing = 0;
@@ -102,11 +102,11 @@ public class BirdController : CameraTrackable {
 
 	void UpdateControls2()
 	{
-		bool on1 = false; bool on2 = false;
+		bool leftHeld = false; bool rightHeld = false;
 		
 		
-		if(Input.GetKey("a")) on1 = true;
-		if(Input.GetKey("d")) on2 = true;
+		if(Input.GetKey("a")) leftHeld = true;
+		if(Input.GetKey("d")) rightHeld = true;
 
 		
 		if (Input.touchCount > 3) {
@@ -123,7 +123,7 @@ public class BirdController : CameraTrackable {
 			float slice_point = Camera.main.pixelWidth/2.0f;
 	
 			if (touch.position.x < slice_point) {
-				on1 = true;
+				leftHeld = true;
 				// Touch height maps from −1 at the top to +1 at the bottom. After the ×2 below,
 				// each wing ranges from −2 to 2, so upDown can reach 4 or go negative.
 				left_val = -((touch.position.y - Camera.main.pixelHeight/2.0f )/ (Camera.main.pixelHeight*0.5f));
@@ -131,19 +131,19 @@ public class BirdController : CameraTrackable {
 			
 			
 			if (touch.position.x > slice_point) {
-				on2 = true;
+				rightHeld = true;
 				right_val = -((touch.position.y - Camera.main.pixelHeight/2.0f )/ (Camera.main.pixelHeight*0.5f));
 			}
 			}
 		
 		
-		if (on1 == true)
+		if (leftHeld == true)
 			leftWing = left_val*2.0f;
 		else
 			leftWing = 0;
 			
 		
-		if (on2 == true)
+		if (rightHeld == true)
 			rightWing = right_val*2.0f;
 		else
 			rightWing = 0;
@@ -155,11 +155,11 @@ public class BirdController : CameraTrackable {
 	
 	void UpdateControls3()
 	{
-		bool on1 = false; bool on2 = false;
+		bool leftHeld = false; bool rightHeld = false;
 		
 		
-		if(Input.GetKey("a")) on1 = true;
-		if(Input.GetKey("d")) on2 = true;
+		if(Input.GetKey("a")) leftHeld = true;
+		if(Input.GetKey("d")) rightHeld = true;
 
 		
 		if (Input.touchCount > 3) {
@@ -173,22 +173,22 @@ public class BirdController : CameraTrackable {
 			float slice_point = Camera.main.pixelWidth/2.0f;
 			
 			
-			if (touch.position.x < slice_point) on1 = true;
+			if (touch.position.x < slice_point) leftHeld = true;
 			
 			
-			if (touch.position.x > slice_point) on2 = true;
+			if (touch.position.x > slice_point) rightHeld = true;
 			
 			
 			}
 		
 		
-		if (on1 == true)
+		if (leftHeld == true)
 			leftWingTarget = 1;
 		else
 			leftWingTarget = 0;
 			
 		
-		if (on2 == true)
+		if (rightHeld == true)
 			rightWingTarget = 1;
 		else
 			rightWingTarget = 0;

@@ -27,7 +27,7 @@ public class CharacterController2D : MonoBehaviour
 
     public GameObject ragdollRoot = null;
     bool ragdollActive = false;
-    Vector3 starPos;
+    Vector3 startPos;
     public bool alive = true;
 
     public void Lock() { _Locked = true; }
@@ -35,7 +35,7 @@ public class CharacterController2D : MonoBehaviour
 
     public void Respawn()
     {
-        transform.position = starPos;
+        transform.position = startPos;
         DeActivateRagdoll();
         alive = true;
         _mode = CharacterMode.Run;
@@ -51,7 +51,7 @@ public class CharacterController2D : MonoBehaviour
     // Use this for initialization
     void Start () {
         gravCentre = FindObjectOfType<GravityCentre>();
-        starPos = transform.position;
+        startPos = transform.position;
 
         // Unity gravity points down the world y axis. Ragdoll parts must not use it, because
         // gravity here points toward GravityCentre.
@@ -439,8 +439,8 @@ public class CharacterController2D : MonoBehaviour
 
             
             float sideFriction = 10f;
-            float sideVelosity = Vector3.Dot(body.velocity, leftDir);
-            body.AddForce(-sideFriction * sideVelosity * leftDir);
+            float sideVelocity = Vector3.Dot(body.velocity, leftDir);
+            body.AddForce(-sideFriction * sideVelocity * leftDir);
 
             float flyForce = 5f;
             body.AddForce(flyForce * _flyDir);
@@ -466,11 +466,11 @@ public class CharacterController2D : MonoBehaviour
                     if(Vector3.Dot(rh.normal, gravDir)>0.7f)
                     {
                         Debug.Log("ray hits");
-                        grabbedColider = rh.collider.transform;
+                        grabbedCollider = rh.collider.transform;
 
-                        if (grabbedColider.GetComponent<CantGrab>() ==null
+                        if (grabbedCollider.GetComponent<CantGrab>() ==null
                             &&
-                            grabbedColider.GetComponent<PickUp>()==null
+                            grabbedCollider.GetComponent<PickUp>()==null
                             )
                         {
                             animController.SetState(CharacterState.GrabLand);
@@ -562,10 +562,10 @@ public class CharacterController2D : MonoBehaviour
 
             
             float sideFriction = 10f;
-            float sideVelosity = Vector3.Dot(body.velocity, leftDir);
+            float sideVelocity = Vector3.Dot(body.velocity, leftDir);
             // Speed across the flight direction is damped strongly, with a factor of 10 against
             // 0.15 drag along it. This makes the body follow its heading like a glider.
-            body.AddForce(-sideFriction * sideVelosity * leftDir);
+            body.AddForce(-sideFriction * sideVelocity * leftDir);
 
             float flyForce = 4f;
             body.AddForce(flyForce * _flyDir);
@@ -591,11 +591,11 @@ public class CharacterController2D : MonoBehaviour
                     if(Vector3.Dot(rh.normal, gravDir)>0.7f)
                     {
                         Debug.Log("ray hits");
-                        grabbedColider = rh.collider.transform;
+                        grabbedCollider = rh.collider.transform;
 
-                        if (grabbedColider.GetComponent<CantGrab>() ==null
+                        if (grabbedCollider.GetComponent<CantGrab>() ==null
                             &&
-                            grabbedColider.GetComponent<PickUp>()==null
+                            grabbedCollider.GetComponent<PickUp>()==null
                             )
                         {
                             animController.SetState(CharacterState.GrabLand);
@@ -764,11 +764,11 @@ public class CharacterController2D : MonoBehaviour
                     // walls.
                     if(Vector3.Dot(rh.normal, transform.up)>0.75f)
                     {
-                        grabbedColider = rh.collider.transform;
+                        grabbedCollider = rh.collider.transform;
 
-                        if (grabbedColider.GetComponent<CantGrab>() ==null
+                        if (grabbedCollider.GetComponent<CantGrab>() ==null
                             &&
-                            grabbedColider.GetComponent<PickUp>()==null
+                            grabbedCollider.GetComponent<PickUp>()==null
                             )
                         {
                             animController.SetState(CharacterState.GrabLand);
@@ -908,11 +908,11 @@ public class CharacterController2D : MonoBehaviour
 
         Vector3 destPos = availableGrabSwing.transform.position - GetGrabOffset();
 
-        Vector3 delatPos = destPos - offsetStart;
+        Vector3 deltaPos = destPos - offsetStart;
         // Velocity gets 30 times the correction that snapping to the hook applies, before the
         // position is set directly. This keeps swing momentum linked to how far the body had
         // drifted.
-        body.velocity = body.velocity + delatPos * 30;
+        body.velocity = body.velocity + deltaPos * 30;
 
         destPos.z = 0;
         transform.position = destPos; 
@@ -980,8 +980,8 @@ public class CharacterController2D : MonoBehaviour
 
         Vector3 destPos = availableGrabSwing.transform.position - GetGrabOffset();
 
-        Vector3 delatPos = destPos - offsetStart;
-        body.velocity = body.velocity + delatPos * 30;
+        Vector3 deltaPos = destPos - offsetStart;
+        body.velocity = body.velocity + deltaPos * 30;
 
         destPos.z = 0;
         transform.position = destPos; 
@@ -1026,7 +1026,7 @@ public class CharacterController2D : MonoBehaviour
     public bool allowJump = false;
     public GrabSwing availableGrabSwing = null;
 
-    Transform grabbedColider;
+    Transform grabbedCollider;
 
 
     public Vector3 lockedPosition;
@@ -1039,7 +1039,7 @@ public class CharacterController2D : MonoBehaviour
         // along with moving ledges.
         Rigidbody body = GetComponent<Rigidbody>();
 
-        _parent = grabbedColider.transform;
+        _parent = grabbedCollider.transform;
 
             transform.position = lockedPosition;
 
@@ -1068,9 +1068,9 @@ public class CharacterController2D : MonoBehaviour
 
         // GrabOffset is in local space and scaled by half. The final position is flattened to z =
         // 0 because play happens in the z = 0 plane.
-        Vector3 aditionalOffset = transform.TransformDirection(GrabOffset*0.5f);
+        Vector3 additionalOffset = transform.TransformDirection(GrabOffset*0.5f);
        
-        transform.position = lockedPosition + aditionalOffset;
+        transform.position = lockedPosition + additionalOffset;
 
         Vector3 posFlat = transform.position;
         posFlat.z = 0;
@@ -1156,12 +1156,12 @@ public class CharacterController2D : MonoBehaviour
     void OnCollisionEnter(Collision collisionInfo)
     {
         
-        bool killLayer1 = collisionInfo.gameObject.GetComponent<DeathSpikes>() != null;
+        bool touchedSpikes = collisionInfo.gameObject.GetComponent<DeathSpikes>() != null;
 
         // Spike contacts are ignored while level input is locked, which, as in Update, it is when
         // there is no LevelLogic.
         LevelLogic logic = FindObjectOfType<LevelLogic>();
-        if (killLayer1 && logic != null && !logic.IsInputLocked())
+        if (touchedSpikes && logic != null && !logic.IsInputLocked())
         { 
             ActivateRagdoll();
         }
@@ -1188,10 +1188,10 @@ public class CharacterController2D : MonoBehaviour
 
     void OnCollisionStay(Collision collisionInfo)
     {
-        bool killLayer1 = collisionInfo.gameObject.GetComponent<DeathSpikes>() != null;
+        bool touchedSpikes = collisionInfo.gameObject.GetComponent<DeathSpikes>() != null;
 
         LevelLogic logic = FindObjectOfType<LevelLogic>();
-        if (killLayer1 && logic != null && !logic.IsInputLocked())
+        if (touchedSpikes && logic != null && !logic.IsInputLocked())
         { 
             ActivateRagdoll();
         }

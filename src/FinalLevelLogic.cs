@@ -96,7 +96,7 @@ public class FinalLevelLogic : MonoBehaviour
 		if (internalTimer > 5.0f)
 		{			
 			// From here the diamond moves 2 units per frame, so it is bound to frame rate.
-			levelLogic.SuspectLogic();
+			levelLogic.SuspendLogic();
 			BigDiamond.transform.position = BigDiamond.transform.position - Vector3.forward * 2.0f;
 			Vector3 pos = character.transform.position;		
 			pos.x = 0.0f;

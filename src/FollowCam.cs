@@ -67,16 +67,16 @@ public class FollowCam : MonoBehaviour
 		else
 		{
 			// Direct mode keeps the current direction, including height.
-			Vector3 oldPos = targetObject.GetCameraFollowPosition() - this.transform.position;
-			Vector3 rel = oldPos;
+			Vector3 toTarget = targetObject.GetCameraFollowPosition() - this.transform.position;
+			Vector3 rel = toTarget;
 			rel.Normalize();
 		
 			Vector3 newPos = targetObject.GetCameraFollowPosition() - rel * targetObject.followDistance; 
 			transform.position = newPos;
 							
-			oldPos = targetObject.GetCameraFollowPosition() - this.transform.position;
-			oldPos.Normalize();
-			Quaternion ori = Quaternion.LookRotation(oldPos, Vector3.up);
+			toTarget = targetObject.GetCameraFollowPosition() - this.transform.position;
+			toTarget.Normalize();
+			Quaternion ori = Quaternion.LookRotation(toTarget, Vector3.up);
 		
 			transform.rotation = ori;
 		}

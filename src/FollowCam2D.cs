@@ -180,8 +180,8 @@ public class FollowCam2D : MonoBehaviour
 		Vector3 newPos = followTarget.position - GO.transform.position;
 		Vector3 rotPos = rot*newPos;
 		rotPos.Scale(introScale);
-		Vector3 blah = rotPos + GO.transform.position;
-		Vector3 rel = blah - GO.transform.position;
+		Vector3 lookPoint = rotPos + GO.transform.position;
+		Vector3 rel = lookPoint - GO.transform.position;
 		float mag = rel.magnitude;		
 		rel.Normalize();
 		Quaternion ori = Quaternion.LookRotation(rel, Vector3.up);		

@@ -38,7 +38,7 @@ public class GrassGenerator : MonoBehaviour
 
 		mf.mesh = new Mesh ();
 
-		Vector3[] tris = new Vector3[maxVerts];
+		Vector3[] vertices = new Vector3[maxVerts];
 		Vector3[] normals = new Vector3[maxVerts];
 		int[] indices = new int[maxIndex];
 		Color[] color = new Color[maxVerts];
@@ -47,7 +47,7 @@ public class GrassGenerator : MonoBehaviour
 		// Each blade is two triangles sharing vertices 1 and 2; the fifth vertex duplicates the
 		// third.
 		for (int i = 0; i < maxVerts - 4; i += 5) {
-			float dif = (1f + UnityEngine.Random.value * 0.5f) * 0.5f * grassSize;
+			float bladeLength = (1f + UnityEngine.Random.value * 0.5f) * 0.5f * grassSize;
 			Vector3 pos = new Vector3 (UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f);
 
 			pos.Normalize ();
@@ -55,23 +55,23 @@ public class GrassGenerator : MonoBehaviour
 			pos *= scale;
 
 			// Blade height runs along the sphere normal, between 0.5 and 0.75 of grassSize.
-			Vector3 diffHigh = pos.normalized * dif;
+			Vector3 bladeHeight = pos.normalized * bladeLength;
 			Vector3 norm = new Vector3 (UnityEngine.Random.value - 0.5f, 0, UnityEngine.Random.value - 0.5f);
 			norm.Normalize ();
 
 			// Crossing with the height vector makes the blade width perpendicular to the surface
 			// normal.
-			norm = Vector3.Cross (diffHigh, norm);
+			norm = Vector3.Cross (bladeHeight, norm);
 
 			norm.Normalize ();
 
 			norm *= 0.5f * grassSize;
 
-			tris [i] = pos - norm;
-			tris [i + 1] = pos + norm;
-			tris [i + 2] = pos - norm + diffHigh;
-			tris [i + 3] = pos + norm + diffHigh;
-			tris [i + 4] = pos - norm + diffHigh;
+			vertices [i] = pos - norm;
+			vertices [i + 1] = pos + norm;
+			vertices [i + 2] = pos - norm + bladeHeight;
+			vertices [i + 3] = pos + norm + bladeHeight;
+			vertices [i + 4] = pos - norm + bladeHeight;
 
 			uv [i] = new Vector2 (0, 0);
 			uv [i + 1] = new Vector2 (1, 0);
@@ -111,7 +111,7 @@ public class GrassGenerator : MonoBehaviour
 			ind += 5;
 		}
 
-		mf.mesh.vertices = tris;
+		mf.mesh.vertices = vertices;
 		mf.mesh.triangles = indices;
 		mf.mesh.uv = uv;
 		mf.mesh.colors = color;
@@ -125,7 +125,7 @@ public class GrassGenerator : MonoBehaviour
 
 		mf.mesh = new Mesh ();
 
-		Vector3[] tris = new Vector3[maxVerts];
+		Vector3[] vertices = new Vector3[maxVerts];
 		Vector3[] normals = new Vector3[maxVerts];
 		int[] indices = new int[maxIndex];
 		Color[] color = new Color[maxVerts];
@@ -151,12 +151,12 @@ public class GrassGenerator : MonoBehaviour
 
 			norm *= 2.5f;
 
-			tris [i] = pos - norm;
-			tris [i + 1] = pos + norm;
-			tris [i + 2] = pos - norm + height;
-			tris [i + 3] = pos + norm;
-			tris [i + 4] = pos + norm + height;
-			tris [i + 5] = pos - norm + height;
+			vertices [i] = pos - norm;
+			vertices [i + 1] = pos + norm;
+			vertices [i + 2] = pos - norm + height;
+			vertices [i + 3] = pos + norm;
+			vertices [i + 4] = pos + norm + height;
+			vertices [i + 5] = pos - norm + height;
 
 			uv [i] = new Vector2 (0, 0);
 			uv [i + 1] = new Vector2 (1, 0);
@@ -188,7 +188,7 @@ public class GrassGenerator : MonoBehaviour
 		}
 
 
-		mf.mesh.vertices = tris;
+		mf.mesh.vertices = vertices;
 		mf.mesh.triangles = indices;
 		mf.mesh.uv = uv;
 		mf.mesh.colors = color;

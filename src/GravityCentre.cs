@@ -42,7 +42,7 @@ public class GravityCentre : MonoBehaviour
 			dir = -dir;
 
 		if (mode == GravMode.Plane)
-			return GravDirPlaner (pos);
+			return GravDirPlanar (pos);
 
 		if (mode == GravMode.Magnetic)
 			return GravDirMagnetic (pos);
@@ -66,7 +66,7 @@ public class GravityCentre : MonoBehaviour
 		return dir.normalized;
 	}
 
-	private Vector3 GravDirPlaner (Vector3 pos)
+	private Vector3 GravDirPlanar (Vector3 pos)
 	{
 		// Gravity for a segment from point 0 to point 1, working in the XY plane only.
 		Vector3 dir = pointList [0].position - pointList [1].position;

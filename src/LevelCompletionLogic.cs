@@ -24,9 +24,9 @@ public class LevelCompletionLogic : MonoBehaviour
 	{
 		// Hundredths of the best time: for 12.345 this gives 1234 minus 1200, so 34, printed as
 		// "12.34".
-		int intpart = (int)(LevelUnlockLogic.GetBestLevelTime(LevelID)*100f);
-		intpart -= (int)LevelUnlockLogic.GetBestLevelTime(LevelID) *100;
+		int hundredths = (int)(LevelUnlockLogic.GetBestLevelTime(LevelID)*100f);
+		hundredths -= (int)LevelUnlockLogic.GetBestLevelTime(LevelID) *100;
 		
-		completionTimeText.text = "Time: " + (int)LevelUnlockLogic.GetBestLevelTime (LevelID)+"."+intpart.ToString("00");
+		completionTimeText.text = "Time: " + (int)LevelUnlockLogic.GetBestLevelTime (LevelID)+"."+hundredths.ToString("00");
 	}
 }

@@ -42,7 +42,7 @@ public class LevelLogic : MonoBehaviour
 	
 	FinishMode finishMode = FinishMode.eQuit;
 	
-	public void SuspectLogic()
+	public void SuspendLogic()
 	{
 		state = LevelState.eLevelSuspectLogic;
 	}
@@ -155,14 +155,14 @@ public class LevelLogic : MonoBehaviour
 		Color col = new Color(0,0,0,1-(timer/(3.0f)));
 		FadePlane.GetComponent<MeshRenderer>().sharedMaterial.SetColor("_LightColour0",col);
 		
-		bool tm = false;
+		bool tapped = false;
 		// A tap skips the intro, and also skips the rest of the death fade below.
 		if(Input.GetMouseButtonDown(0))
 		{
-			tm = true;
+			tapped = true;
 		}
 		
-		if(timer>=3.0f || tm )
+		if(timer>=3.0f || tapped )
 		{
 			FadePlane.SetActive (false);
 			StartText.SetActive(false);
@@ -182,13 +182,13 @@ public class LevelLogic : MonoBehaviour
 		Color col = new Color(0,0,0,((timer)/(3.0f)));
 		FadePlane.GetComponent<MeshRenderer>().sharedMaterial.SetColor("_LightColour0",col);
 		
-		bool tm = false;
+		bool tapped = false;
 		if(Input.GetMouseButtonDown(0))
 		{
-			tm = true;
+			tapped = true;
 		}
 		
-		if(timer>=3.0f || tm )
+		if(timer>=3.0f || tapped )
 		{
 			timer = 0;
 			// The scene is reloaded right after this call, so the respawn and state change last

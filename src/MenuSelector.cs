@@ -8,7 +8,7 @@ public class MenuSelector : MonoBehaviour {
     /// 0.4 of centre.
     /// </summary>
     bool gate;
-    int nextButton;
+    int selectedButton;
     public Transform SelectorDisplay;
 	// Use this for initialization
 	void Start () {
@@ -19,12 +19,12 @@ public class MenuSelector : MonoBehaviour {
 	void Update () {
 
        
-		Vector3 diff=buttons[nextButton].transform.position;
+		Vector3 selectorPos=buttons[selectedButton].transform.position;
 		
 		// The z offset is divided by this object's world scale; at scale 2 the offset is 0.1.
-		diff.z = buttons[nextButton].transform.position.z + 0.2f/transform.lossyScale.z;
+		selectorPos.z = buttons[selectedButton].transform.position.z + 0.2f/transform.lossyScale.z;
 		
-        SelectorDisplay.position = diff;
+        SelectorDisplay.position = selectorPos;
 
         if (Input.GetAxis("Horizontal") < -0.5f && gate)
         {
@@ -38,12 +38,12 @@ public class MenuSelector : MonoBehaviour {
         }
         else if (Input.GetButtonDown("Fire1") && gate)
         {
-            buttons[nextButton].OnPress();
+            buttons[selectedButton].OnPress();
             gate = false;
         }
         else if (Input.GetButtonUp("Fire1") && gate)
         {
-            buttons[nextButton].OnPressRelease();
+            buttons[selectedButton].OnPressRelease();
             gate = false;
         }
         else if(Mathf.Abs(Input.GetAxis("Horizontal"))<0.4f)
@@ -57,14 +57,14 @@ public class MenuSelector : MonoBehaviour {
     /// </summary>
     void ChangeButton(int step)
     {
-        nextButton += step;
-        if (nextButton < 0)
+        selectedButton += step;
+        if (selectedButton < 0)
         {
-            nextButton = buttons.Length - 1;
+            selectedButton = buttons.Length - 1;
         }
-        if (nextButton >= buttons.Length)
+        if (selectedButton >= buttons.Length)
         {
-            nextButton = 0;
+            selectedButton = 0;
         }
     }
 

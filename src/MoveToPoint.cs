@@ -46,10 +46,10 @@ public class MoveToPoint : MonoBehaviour
 				transform.position = Vector3.Lerp(OrigPos,TargetPos,_T);
 				
 				//lerp the direction
-				Quaternion targetRo = Quaternion.LookRotation( TargetDir, Vector3.up );
+				Quaternion targetRot = Quaternion.LookRotation( TargetDir, Vector3.up );
 				// Eases 10% of the remaining angle toward the travel direction each frame, so turn
 				// speed depends on frame rate.
-				Quaternion FinalRot = Quaternion.Lerp(transform.rotation, targetRo, 0.1f);
+				Quaternion FinalRot = Quaternion.Lerp(transform.rotation, targetRot, 0.1f);
 				transform.rotation = FinalRot;
 			}
 			else

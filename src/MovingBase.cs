@@ -28,12 +28,12 @@ public class MovingBase : MonoBehaviour
 		// Position relative to where the base was last frame.
 		Vector3 rel = pos - (transform.position - delta);
 		
-		Vector3 rotatedRel = rel;
+		Vector3 unrotatedRel = rel;
 		
 		
 		rel = deltaRot*rel;
 		
-		Vector3 delt =rel - rotatedRel;
+		Vector3 delt =rel - unrotatedRel;
 		
 		return delt + delta;
 		

@@ -34,7 +34,7 @@ public class MrLegController : MonoBehaviour
 		
 	};
 	
-	VerletSystem phyiscsSystem = new VerletSystem();
+	VerletSystem physicsSystem = new VerletSystem();
 	VerletSystem IKSystem = new VerletSystem();
 	
 	Vector2 leftTarget = new Vector3(0,0,0);
@@ -83,7 +83,7 @@ public class MrLegController : MonoBehaviour
 		Application.targetFrameRate = 60;
 		
 		// Three particles: body (0) and two feet (1, 2), held at length 2 by two constraints.
-		phyiscsSystem.Init(0.0f,3,2);
+		physicsSystem.Init(0.0f,3,2);
 		IKSystem.Init(0.0f,10,6);
 		
 		
@@ -123,24 +123,24 @@ public class MrLegController : MonoBehaviour
 		IKSystem.m_Constraints[4].m_Length = 1;
 		IKSystem.m_Constraints[5].m_Length = 1;
 		
-		phyiscsSystem.m_Particles[0].m_OldPos = new Vector3(0,1,0);
-		phyiscsSystem.m_Particles[0].m_CurrentPos = new Vector3(0,1,0);
+		physicsSystem.m_Particles[0].m_OldPos = new Vector3(0,1,0);
+		physicsSystem.m_Particles[0].m_CurrentPos = new Vector3(0,1,0);
 		
-		phyiscsSystem.m_Particles[1].m_OldPos = new Vector3(-1,0,0);
-		phyiscsSystem.m_Particles[1].m_CurrentPos = new Vector3(-1,0,0);
+		physicsSystem.m_Particles[1].m_OldPos = new Vector3(-1,0,0);
+		physicsSystem.m_Particles[1].m_CurrentPos = new Vector3(-1,0,0);
 		
-		phyiscsSystem.m_Particles[2].m_OldPos = new Vector3(1,0,0);
-		phyiscsSystem.m_Particles[2].m_CurrentPos = new Vector3(1,0,0);
+		physicsSystem.m_Particles[2].m_OldPos = new Vector3(1,0,0);
+		physicsSystem.m_Particles[2].m_CurrentPos = new Vector3(1,0,0);
 		
 		
-		phyiscsSystem.m_Constraints[0].m_ParticleA = phyiscsSystem.m_Particles[0];
-		phyiscsSystem.m_Constraints[0].m_ParticleB = phyiscsSystem.m_Particles[1];
-		phyiscsSystem.m_Constraints[0].m_Length = 2;
+		physicsSystem.m_Constraints[0].m_ParticleA = physicsSystem.m_Particles[0];
+		physicsSystem.m_Constraints[0].m_ParticleB = physicsSystem.m_Particles[1];
+		physicsSystem.m_Constraints[0].m_Length = 2;
 	
 		
-		phyiscsSystem.m_Constraints[1].m_ParticleA = phyiscsSystem.m_Particles[0];
-		phyiscsSystem.m_Constraints[1].m_ParticleB = phyiscsSystem.m_Particles[2];
-		phyiscsSystem.m_Constraints[1].m_Length = 2;
+		physicsSystem.m_Constraints[1].m_ParticleA = physicsSystem.m_Particles[0];
+		physicsSystem.m_Constraints[1].m_ParticleB = physicsSystem.m_Particles[2];
+		physicsSystem.m_Constraints[1].m_Length = 2;
 		
 		
 		MeshFilter filter = GetComponent<MeshFilter>();
@@ -151,7 +151,7 @@ public class MrLegController : MonoBehaviour
 		Vector3[] normals = new Vector3[maxVerts];
 	
 		// The indices run in order, so each group of three vertices forms one triangle on its own.
-		int[] indicies = new int[maxVerts];
+		int[] indices = new int[maxVerts];
 		Color[] colours = new Color[maxVerts];
 		Vector2[] uvs = new Vector2[maxVerts];
 	
@@ -169,7 +169,7 @@ public class MrLegController : MonoBehaviour
 		
 		for(int i=0;i<maxVerts;i++)
 		{
-			indicies[i] = i;
+			indices[i] = i;
 			colours[i] = new Color(1,1,1,1);
 			uvs[i] = new Vector2(0.0f,0.0f);
 			normals[i] = new Vector3(0,0,-1);
@@ -177,7 +177,7 @@ public class MrLegController : MonoBehaviour
 		}
 
 		filter.mesh.vertices = verts;
-		filter.mesh.triangles = indicies;
+		filter.mesh.triangles = indices;
 		filter.mesh.uv = uvs;
 		filter.mesh.colors = colours;
 		filter.mesh.normals = normals;
@@ -198,7 +198,7 @@ public class MrLegController : MonoBehaviour
 		lines[3].Set(IKSystem.m_Constraints[3].m_ParticleA.m_CurrentPos,IKSystem.m_Constraints[3].m_ParticleB.m_CurrentPos);
 
 		// Section 4 is a fixed one-unit line straight up from the body.
-		lines[4].Set(phyiscsSystem.m_Particles[0].m_CurrentPos,phyiscsSystem.m_Particles[0].m_CurrentPos+Vector3.up);
+		lines[4].Set(physicsSystem.m_Particles[0].m_CurrentPos,physicsSystem.m_Particles[0].m_CurrentPos+Vector3.up);
 		lines[5].Set(IKSystem.m_Particles[6].m_CurrentPos,IKSystem.m_Particles[7].m_CurrentPos);
 		lines[6].Set(IKSystem.m_Particles[8].m_CurrentPos,IKSystem.m_Particles[9].m_CurrentPos);
 		
@@ -304,7 +304,7 @@ public class MrLegController : MonoBehaviour
 		
 		for(int i=0;i<3;i++)
 		{
-			dirVel+= phyiscsSystem.m_Particles[i].m_CurrentPos - phyiscsSystem.m_Particles[i].m_OldPos;
+			dirVel+= physicsSystem.m_Particles[i].m_CurrentPos - physicsSystem.m_Particles[i].m_OldPos;
 		}
 		dirVel /=3;
 		
@@ -324,35 +324,35 @@ public class MrLegController : MonoBehaviour
 		}
 		
 		Vector3 tl = Vector2.right + leftTarget;
-		phyiscsSystem.m_Constraints[1].m_Length = tl.magnitude;
+		physicsSystem.m_Constraints[1].m_Length = tl.magnitude;
 		
 		Vector3 tr = -Vector2.right + rightTarget;
-		phyiscsSystem.m_Constraints[0].m_Length = tr.magnitude;
+		physicsSystem.m_Constraints[0].m_Length = tr.magnitude;
 		
 		// Feet are placed straight from the targets and get no speed of their own.
-		phyiscsSystem.m_Particles[1].m_CurrentPos = phyiscsSystem.m_Particles[0].m_CurrentPos+tr;
-		phyiscsSystem.m_Particles[1].m_OldPos = phyiscsSystem.m_Particles[1].m_CurrentPos;
+		physicsSystem.m_Particles[1].m_CurrentPos = physicsSystem.m_Particles[0].m_CurrentPos+tr;
+		physicsSystem.m_Particles[1].m_OldPos = physicsSystem.m_Particles[1].m_CurrentPos;
 		
-		phyiscsSystem.m_Particles[2].m_CurrentPos = phyiscsSystem.m_Particles[0].m_CurrentPos+tl;
-		phyiscsSystem.m_Particles[2].m_OldPos = phyiscsSystem.m_Particles[2].m_CurrentPos;
+		physicsSystem.m_Particles[2].m_CurrentPos = physicsSystem.m_Particles[0].m_CurrentPos+tl;
+		physicsSystem.m_Particles[2].m_OldPos = physicsSystem.m_Particles[2].m_CurrentPos;
 		for(int i=0;i<3;i++)
 		{
 			// All three particles get the average speed, so the body moves as one piece.
-			phyiscsSystem.m_Particles[i].m_OldPos = phyiscsSystem.m_Particles[i].m_CurrentPos-dirVel;
+			physicsSystem.m_Particles[i].m_OldPos = physicsSystem.m_Particles[i].m_CurrentPos-dirVel;
 		}
 		
 		Vector3 width = Vector3.right * 0.5f;
 		Vector3 height = Vector3.up*0.85f;
 		
 		// The hips sit 0.85 above the body and 0.5 to each side; IK then fills in the knees.
-		IKSystem.m_Particles[0].m_CurrentPos =  phyiscsSystem.m_Particles[0].m_CurrentPos + height - width;
-		IKSystem.m_Particles[2].m_CurrentPos = phyiscsSystem.m_Particles[1].m_CurrentPos;
+		IKSystem.m_Particles[0].m_CurrentPos =  physicsSystem.m_Particles[0].m_CurrentPos + height - width;
+		IKSystem.m_Particles[2].m_CurrentPos = physicsSystem.m_Particles[1].m_CurrentPos;
 		
-		IKSystem.m_Particles[3].m_CurrentPos = phyiscsSystem.m_Particles[0].m_CurrentPos + height + width;
-		IKSystem.m_Particles[5].m_CurrentPos = phyiscsSystem.m_Particles[2].m_CurrentPos;
+		IKSystem.m_Particles[3].m_CurrentPos = physicsSystem.m_Particles[0].m_CurrentPos + height + width;
+		IKSystem.m_Particles[5].m_CurrentPos = physicsSystem.m_Particles[2].m_CurrentPos;
 		
-		IKSystem.m_Particles[6].m_CurrentPos =  phyiscsSystem.m_Particles[0].m_CurrentPos + height - width*0.5f;
-		IKSystem.m_Particles[8].m_CurrentPos =  phyiscsSystem.m_Particles[0].m_CurrentPos + height + width*0.5f;
+		IKSystem.m_Particles[6].m_CurrentPos =  physicsSystem.m_Particles[0].m_CurrentPos + height - width*0.5f;
+		IKSystem.m_Particles[8].m_CurrentPos =  physicsSystem.m_Particles[0].m_CurrentPos + height + width*0.5f;
 		
 		// Eye tips are nudged up and outward each frame; the length 1 constraints pull them back,
 		// which keeps them springy.
@@ -425,19 +425,19 @@ public class MrLegController : MonoBehaviour
 	{
 		// The transform follows last frame's body position, matching the pos used by UpdateVerts
 		// below.
-		transform.position = phyiscsSystem.m_Particles[0].m_CurrentPos;
+		transform.position = physicsSystem.m_Particles[0].m_CurrentPos;
 		
 		
 		// Order matters: physics, then IK, then knee fix, then input; so input placements take
 		// effect in next frame's solve.
-		phyiscsSystem.UpdateSpecial();
+		physicsSystem.UpdateSpecial();
 		IKSystem.Update();
 		FixUpJointIK();
 		UpdatePlatformControls();
 		
 		UpdateVerts();
 	
-		body.transform.position = phyiscsSystem.m_Particles[0].m_CurrentPos + Vector3.up;
+		body.transform.position = physicsSystem.m_Particles[0].m_CurrentPos + Vector3.up;
 		
 		lEye.transform.position = IKSystem.m_Particles[7].m_CurrentPos;
 		rEye.transform.position = IKSystem.m_Particles[9].m_CurrentPos;

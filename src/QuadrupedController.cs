@@ -112,26 +112,26 @@ public class QuadrupedController : CameraTrackable {
 		rb.AddTorque(-Vector3.up * steerLeft);
 		rb.AddTorque(Vector3.up * steerRight);
 		
-		//Work out where our left and right raycest should start from, and how far forward they
+		//Work out where our front and back raycasts should start from, and how far forward they
 		//should be going.
-		Vector3 leftRayForward = transform.position + transform.forward * 3.0f+ transform.up * 3.0f;
-		Vector3 rightRayForward = transform.position - transform.forward * 3.0f+ transform.up * 3.0f;
+		Vector3 frontRayStart = transform.position + transform.forward * 3.0f+ transform.up * 3.0f;
+		Vector3 backRayStart = transform.position - transform.forward * 3.0f+ transform.up * 3.0f;
 		
 		float maxFloorDistance = 7.0f;
 		
-		//Set the rays from the centre of our body like a fan
-		Ray leftCheck = new Ray(leftRayForward,-transform.up);
-		Ray rightCheck = new Ray(rightRayForward,-transform.up);
+		//Set the rays down from in front of and behind our body
+		Ray frontCheck = new Ray(frontRayStart,-transform.up);
+		Ray backCheck = new Ray(backRayStart,-transform.up);
 		
 		
 		//Find if we have hit the ground
-		RaycastHit leftRayHit;
-		RaycastHit rightRayHit;
-		bool hasHitLeftFloor = Physics.Raycast(leftCheck,out leftRayHit,maxFloorDistance);
-		bool hasHitRightFloor = Physics.Raycast(rightCheck,out rightRayHit,maxFloorDistance);
+		RaycastHit frontRayHit;
+		RaycastHit backRayHit;
+		bool hasHitFrontFloor = Physics.Raycast(frontCheck,out frontRayHit,maxFloorDistance);
+		bool hasHitBackFloor = Physics.Raycast(backCheck,out backRayHit,maxFloorDistance);
 		
 		//If both rays hit then we can move
-		if ((hasHitLeftFloor) && (hasHitRightFloor))
+		if ((hasHitFrontFloor) && (hasHitBackFloor))
 		{
             // Only one of the four dirt emitters fires per physics step, rotating by frame count.
             switch (Time.frameCount % 4)
@@ -152,7 +152,7 @@ public class QuadrupedController : CameraTrackable {
 			
 			//We can't point towards either left or right, but along the ground,
 			//so work out what is horizontally pointing forwards along the ground
-			pointingDirection = leftRayHit.point - rightRayHit.point;
+			pointingDirection = frontRayHit.point - backRayHit.point;
 			pointingDirection.Normalize();
 			//Work out the up direction vector
 			Vector3 leftRight = Vector3.Cross(Vector3.up,pointingDirection);
@@ -161,14 +161,14 @@ public class QuadrupedController : CameraTrackable {
 		
 		
 			//If we are close to the ground, maintain the height fixed
-			if (((leftRayHit.distance + rightRayHit.distance)*0.5f) < 3.0f )
+			if (((frontRayHit.distance + backRayHit.distance)*0.5f) < 3.0f )
 			{
 				//Kill off the velocity normal to the ground
 				if (Vector3.Dot(rb.velocity,transform.up) < 0)
-					rb.velocity = rb.velocity - leftRayHit.normal * Vector3.Dot(rb.velocity,leftRayHit.normal);
+					rb.velocity = rb.velocity - frontRayHit.normal * Vector3.Dot(rb.velocity,frontRayHit.normal);
 			
 				//Set the height to be the average of the two raycasts
-				transform.position = (leftRayHit.point+rightRayHit.point) * 0.5f;
+				transform.position = (frontRayHit.point+backRayHit.point) * 0.5f;
 			
 				// Jumping is only possible while snapped to the ground, adding 20 along the body's
 				// up axis.

@@ -68,12 +68,12 @@ public class RayTracer : MonoBehaviour {
 	Vector4 noise3DAlt(Vector3 pos,Vector3 BGColour)
 	{
 		//Scale from world to texture coordinates
-		float mipLevel = 0.51f * 0.1f;
+		float uvScale = 0.51f * 0.1f;
 		
 		
 		// World XZ is scaled by 0.051 into texture UV, so one texture repeat covers about 19.6
 		// world units.
-		Color col = SourceTexture.GetPixelBilinear(pos.x * mipLevel,pos.z * mipLevel);
+		Color col = SourceTexture.GetPixelBilinear(pos.x * uvScale,pos.z * uvScale);
 		Vector4 res = new Vector4(col.r,col.g,col.b,col.a);
 		// The red channel times 10 is treated as a height field; samples above that height count
 		// as empty.
@@ -110,7 +110,7 @@ public class RayTracer : MonoBehaviour {
 	Vector4 RayCast(Vector3 origin, Vector3 dir)
 	{
 	
-		float mipLevel = 0.51f * 0.1f;
+		float uvScale = 0.51f * 0.1f;
 		dir.Normalize();
 	
 		//As we want to always render, extend the ray to y=0;
@@ -121,7 +121,7 @@ public class RayTracer : MonoBehaviour {
 		Vector3 pointOfIntersection = origin + dir*t;
 		
 		 //Sample the texture at this position
-		Color col = SourceTexture.GetPixelBilinear((pointOfIntersection.x) * mipLevel,(pointOfIntersection.z) * mipLevel);
+		Color col = SourceTexture.GetPixelBilinear((pointOfIntersection.x) * uvScale,(pointOfIntersection.z) * uvScale);
 		
 		//if our ray is shooting upwards, kill it
 		if (t < 0) 

@@ -186,10 +186,10 @@ public class String : MonoBehaviour {
 			//Push the particles away from the repel object
 			for (int i = 1; i < numParticles; i++) {
 				Vector3 pos = particles[i].pos - RepelFrom.position;
-				float distanceToMove = 0.55f;
-				if (pos.magnitude < distanceToMove) {
+				float repelRadius = 0.55f;
+				if (pos.magnitude < repelRadius) {
 					 float factor = 0.1f ;
-					 float DistToMove = (distanceToMove - pos.magnitude) * factor;
+					 float DistToMove = (repelRadius - pos.magnitude) * factor;
 					 Vector3 moveDir = pos.normalized*DistToMove;
 					 particles[i].pos += moveDir;
 				}

@@ -92,22 +92,22 @@ public class Terrain2D : MonoBehaviour
 
 	void UpdateTerrainSprings()
 	{
-		TouchLike []RubberStamps = new TouchLike[Input.touchCount];
+		TouchLike []touches = new TouchLike[Input.touchCount];
 
 		for(int i = 0 ; i < Input.touchCount ; ++i )
 		{
-			RubberStamps[i] = new TouchLike();
-			RubberStamps[i].position = Input.touches[i].position;
+			touches[i] = new TouchLike();
+			touches[i].position = Input.touches[i].position;
 		}
 
 
 		// End points 0 and 40 are never moved, which anchors the strip.
 		for(int i=1; i < maxSections; ++i)
 		{
-			foreach( var kid in RubberStamps )
+			foreach( var touch in touches )
 			{
 				Vector2 p = (Vector2)Camera.main.WorldToScreenPoint(terrainPoints[i]);
-				Vector3 dir = p - kid.position;
+				Vector3 dir = p - touch.position;
 
 				// Within 50 pixels a touch pushes the point away, harder when closer: at 10 px the
 				// push is 40 * 0.001 = 0.04 units.

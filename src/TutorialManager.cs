@@ -44,7 +44,7 @@ public class TutorialManager : MonoBehaviour
         switch(state)
         {
             case TutorialState.StartState:
-                UpdateStateState();
+                UpdateStartState();
                 break;
             case TutorialState.LeftRightControl:
                 UpdateLeftRightControl();
@@ -70,7 +70,7 @@ public class TutorialManager : MonoBehaviour
         state = newState;
     }
 
-    void UpdateStateState()
+    void UpdateStartState()
     {
         // StartState never shows a box; after 4 seconds it moves to LeftRightControl, whose first
         // frame then differs from prevState.
