@@ -201,9 +201,7 @@ public class AltHair : MonoBehaviour {
 			}
 		
 		
-		Quaternion currentRot = hairNode.rotation;
-		
-		currentRot = Quaternion.Inverse(lagOri)*hairNode.rotation;
+		Quaternion currentRot = Quaternion.Inverse(lagOri)*hairNode.rotation;
 		
 		// Adds 1% of the remaining rotation to the angular velocity, which is then damped by 5%.
 		currentRot = Quaternion.Slerp(Quaternion.identity,currentRot,0.01f);

@@ -275,8 +275,6 @@ public class BirdController : CameraTrackable {
 		// Drag applied 10 units behind the centre swings the nose into the direction of travel.
 		Vector3 tailPos = transform.position - transform.forward.normalized*10.0f;
 		Vector3 topWingPos = transform.position + transform.forward.normalized*0.1f;
-		Vector3 rightWingPos = transform.position + transform.right.normalized*0.1f;
-		Vector3 leftWingPos = transform.position - transform.right.normalized*0.1f;
 		
 		
 		Vector3 _velocity = rigidbody.velocity;
@@ -284,8 +282,6 @@ public class BirdController : CameraTrackable {
 		
 		//drag takes velocity into account and drag up and rotates to the right way	
 		
-		Vector3 VelocityDir = _tailVelocity.normalized;
-		Vector3 AccelerateDir = _velocity.normalized;
 		
 		Vector3 dragDir = (-_velocity)*0.01f;
 		

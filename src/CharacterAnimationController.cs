@@ -243,8 +243,6 @@ public class CharacterAnimationController : MonoBehaviour {
 		if (prevLFootOnFloor == false && LFootOnFloor == true)
 			{
 			
-			Particle partic = new Particle();
-			
 			Vector3 dir = -LFootDir;
 			
 			dir.x += (Random.value-0.5f)*0.95f;
@@ -279,8 +277,6 @@ public class CharacterAnimationController : MonoBehaviour {
 		
 		if (prevRFootOnFloor == false && RFootOnFloor == true)
 			{
-			
-			Particle partic = new Particle();
 			
 			Vector3 dir = -RFootDir;
 			

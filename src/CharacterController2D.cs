@@ -326,8 +326,6 @@ public class CharacterController2D : MonoBehaviour
         // means clockwise or anticlockwise around the planet, not screen right.
         float Hdir = _controls.X * sidewaysH.x+ _controls.Y*sidewaysH.y;
 
-        float accelForce = 20f;
-        float lerpValue = 0.15f;
         Vector3 flyDir = Vector3.zero;
 
         if (_mode == CharacterMode.Run && Mathf.Abs(Hdir) > 0.1f)
@@ -638,16 +636,13 @@ public class CharacterController2D : MonoBehaviour
         Vector3 floorVel = body.velocity - Vector3.Dot(body.velocity, gravDir) * gravDir;
 
         Vector3 sidewaysH = Vector3.Cross(gravDir, Vector3.forward);
-        float Hdir = _controls.X * sidewaysH.x + _controls.Y * sidewaysH.y;
-
-        float rDir = Hdir;
+        float rDir = _controls.X * sidewaysH.x + _controls.Y * sidewaysH.y;
 
 
         float accelForce = 20f;
         float lerpValue = 0.15f;
         if (rDir <-0.1f)
         {
-            Vector3 v = body.velocity;
             float vProjected = Vector3.Dot(sidewaysH, body.velocity);
 
 
@@ -661,7 +656,6 @@ public class CharacterController2D : MonoBehaviour
 
         if (rDir > 0.1f)
         {
-            Vector3 v = body.velocity;
             float vProjected = Vector3.Dot(sidewaysH, body.velocity);
 
 
@@ -829,8 +823,6 @@ public class CharacterController2D : MonoBehaviour
         }
 
 
-        float vProjected_ = Vector3.Dot(sidewaysH, body.velocity);
-
         // Speed alone cannot tell running from pushing against a wall. The idle animation is also
         // chosen when the actual position barely changed since the last run pass.
         Vector3 moveVector = transform.position - _prevPosition;
@@ -864,9 +856,7 @@ public class CharacterController2D : MonoBehaviour
 
     Vector3 GetGrabOffset()
     {
-        Vector3 offset = transform.up*4;
-
-        return offset;
+        return transform.up*4;
     }
 
     public Vector3 GetGrabLocation()
@@ -992,9 +982,7 @@ public class CharacterController2D : MonoBehaviour
 
         Vector3 gravDirT = GravDir(transform.position);
         Vector3 sidewaysHT = Vector3.Cross(gravDirT, Vector3.forward);
-        float HdirT = _controls.X * sidewaysHT.x + _controls.Y * sidewaysHT.y;
-
-        float rDir = HdirT;
+        float rDir = _controls.X * sidewaysHT.x + _controls.Y * sidewaysHT.y;
 
         if (rDir > 0.1f)
         {
@@ -1178,7 +1166,6 @@ public class CharacterController2D : MonoBehaviour
             {
                 _parent = collisionInfo.gameObject.transform;
 
-                Rigidbody body = GetComponent<Rigidbody>();
               
 
                 onGround = true;
@@ -1205,7 +1192,6 @@ public class CharacterController2D : MonoBehaviour
             {
                 _parent = collisionInfo.gameObject.transform;
 
-                Rigidbody body = GetComponent<Rigidbody>();
                 
 
                 onGround = true;

@@ -145,7 +145,6 @@ public class FollowCam2D : MonoBehaviour
 		
 		GO.transform.position = newPos + followTarget.position;
 		Vector3 dir = (followTarget.position + Vector3.up * 4.0f) - GO.transform.position;
-		float mag = dir.magnitude;
 		dir.Normalize();
 		Quaternion ori = Quaternion.LookRotation(dir, Vector3.up);
 		GO.transform.rotation = ori;
@@ -160,7 +159,6 @@ public class FollowCam2D : MonoBehaviour
 		Vector3 newPos = rot * baseRelPos;
 		GO.transform.position = newPos + followTarget.position;
 		Vector3 dir = followTarget.position - GO.transform.position;
-		float mag = dir.magnitude;
 		dir.Normalize();
 		Quaternion ori = Quaternion.LookRotation(dir, Vector3.up);
 		GO.transform.rotation = ori;
@@ -182,7 +180,6 @@ public class FollowCam2D : MonoBehaviour
 		rotPos.Scale(introScale);
 		Vector3 lookPoint = rotPos + GO.transform.position;
 		Vector3 rel = lookPoint - GO.transform.position;
-		float mag = rel.magnitude;		
 		rel.Normalize();
 		Quaternion ori = Quaternion.LookRotation(rel, Vector3.up);		
 		GO.transform.rotation = ori;
@@ -212,7 +209,6 @@ public class FollowCam2D : MonoBehaviour
 		newPos = Vector3.Lerp(GO.transform.position, newPos, lerpSpeed);
 		GO.transform.position = newPos;
 		Vector3 dir = followTarget.position - GO.transform.position;
-		float mag = dir.magnitude;
 		dir.Normalize();
 		Quaternion ori = Quaternion.LookRotation(dir, Vector3.up);
 		GO.transform.rotation = Quaternion.Lerp(GO.transform.rotation, ori, 0.1f);
@@ -222,7 +218,6 @@ public class FollowCam2D : MonoBehaviour
 		// Looks from the starting spot and holds 40 units from the character.
 		Vector3 newPos = followTarget.position - StartPos;
 		
-		float mag = newPos.magnitude;
 		newPos.Normalize();
 		
 		Quaternion ori = Quaternion.LookRotation(newPos, Vector3.up);

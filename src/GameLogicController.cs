@@ -85,7 +85,7 @@ public class GameLogicController : MonoBehaviour
 		playerObject.transform.position = startPosObject.transform.position + playerObject.transform.forward * 30.0f;
 
 		// Camera snaps 10 units behind the player so it does not sweep in from its menu position.
-		Camera.main.transform.position = playerObject.transform.transform.position + playerObject.transform.forward * -10f;
+		Camera.main.transform.position = playerObject.transform.position + playerObject.transform.forward * -10f;
 	
 		GameGlobals.mode = GameGlobals.GameMode.GamePlay;
 

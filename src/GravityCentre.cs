@@ -225,7 +225,6 @@ public class GravityCentre : MonoBehaviour
 	public void OrientToFloor (GameObject GO)
 	{
 		Quaternion rot;
-		rot = new Quaternion ();
 
 		Vector3 norm = GravDir (GO.transform.position);
 

@@ -16,8 +16,7 @@ public class LeggyPhysical : MonoBehaviour
 			Vector3 dif = transform.position - mrLegs.lFoot.transform.position;
 			dif.Normalize ();
 			dif *= 100;
-			Vector3 pos = mrLegs.lFoot.transform.position;
-			GetComponent<Rigidbody> ().AddForceAtPosition (dif, pos);
+			GetComponent<Rigidbody> ().AddForceAtPosition (dif, mrLegs.lFoot.transform.position);
 
 		}
 		
@@ -25,8 +24,7 @@ public class LeggyPhysical : MonoBehaviour
 			Vector3 dif = transform.position - mrLegs.rFoot.transform.position;
 			dif.Normalize ();
 			dif *= 100;
-			Vector3 pos = mrLegs.rFoot.transform.position;
-			GetComponent<Rigidbody> ().AddForceAtPosition (dif, pos);
+			GetComponent<Rigidbody> ().AddForceAtPosition (dif, mrLegs.rFoot.transform.position);
 			
 		}
 		

@@ -49,8 +49,7 @@ public class MoveToPoint : MonoBehaviour
 				Quaternion targetRot = Quaternion.LookRotation( TargetDir, Vector3.up );
 				// Eases 10% of the remaining angle toward the travel direction each frame, so turn
 				// speed depends on frame rate.
-				Quaternion FinalRot = Quaternion.Lerp(transform.rotation, targetRot, 0.1f);
-				transform.rotation = FinalRot;
+				transform.rotation = Quaternion.Lerp(transform.rotation, targetRot, 0.1f);
 			}
 			else
 			{
@@ -58,8 +57,7 @@ public class MoveToPoint : MonoBehaviour
 				Done=true;
 				// After arrival, moving stays true and the object keeps easing toward the rotation
 				// captured at trigger time.
-				Quaternion FinalRot = Quaternion.Lerp(transform.rotation, this.FinalRot, 0.1f);
-				transform.rotation = FinalRot;
+				transform.rotation = Quaternion.Lerp(transform.rotation, FinalRot, 0.1f);
 			}
 				
 		}

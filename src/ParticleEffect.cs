@@ -14,7 +14,7 @@ public class ParticleEffect : MonoBehaviour {
 	public void Trigger(Vector3 pos)
 	{
 		ParticleSystem partSys = GetComponent<ParticleSystem>();
-		Color32 col = new Color32((byte)255,(byte)255,(byte)255,(byte)255);
+		Color32 col = new Color32(255,255,255,255);
 		
 		for (int i = 0; i < 40; i++) {
 			//create a random direction vector

@@ -20,8 +20,7 @@ public class RayTracer : MonoBehaviour {
 		{
 			for (int y = 0; y < backBuffer.height; y++)
 			{
-				Color c = Color.black;
-				backBuffer.SetPixel(x,y,c);
+				backBuffer.SetPixel(x,y,Color.black);
 			}
 		}
 		backBuffer.Apply();
@@ -46,15 +45,14 @@ public class RayTracer : MonoBehaviour {
 			{
 				//Get -0.5 to 0.5 up/down and left/right, -0.5 in the forward direction
 				//to make sure we can debug without perspective distortion
-				float xD = (float)x / (float) backBuffer.width  - 0.5f;
-				float yD = (float)y / (float) backBuffer.height - 0.5f;
+				float xD = (float)x / backBuffer.width  - 0.5f;
+				float yD = (float)y / backBuffer.height - 0.5f;
 
 				//Set up our ray		
-				Vector3 testOrigin = origin;
 				Vector3 testDir = (dirForward + dirRight*xD + dir*yD);
 			
 				//Get the output of the shader
-				Vector4 res = RayMarchAlt(testOrigin+testDir*5.0f,testDir);
+				Vector4 res = RayMarchAlt(origin+testDir*5.0f,testDir);
 				//Set the pixel
 				Color colOut = new Color(res.x,res.x,res.x);
 				backBuffer.SetPixel(x,y,colOut);

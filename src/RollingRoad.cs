@@ -32,7 +32,7 @@ public class RollingRoad : MonoBehaviour {
 		Vector3 speed = new Vector3(0,0,-3.0f);
 		transform.position = transform.position + speed;
 		//Reset back to start if we go too far down the road
-		if ((transform.position.z < -500) && ((int)(FindObjectOfType<FinalLevelLogic>()).GetState() == 0)) {
+		if ((transform.position.z < -500) && (FindObjectOfType<FinalLevelLogic>().GetState() == FinalLevelLogic.FinalLevelState.Main)) {
 			Vector3 newPos  = new Vector3(Random.Range(-50.0f,50.0f),0,500);
 			transform.position = newPos;
 			
@@ -45,7 +45,7 @@ public class RollingRoad : MonoBehaviour {
 		//Trigger death if we hit the character
 		if (diff.magnitude < transform.localScale.x*0.5f) {
 			Reset( );
-			RollingRoad[] roads = FindObjectsOfType<RollingRoad>() as RollingRoad[];
+			RollingRoad[] roads = FindObjectsOfType<RollingRoad>();
 			for (int i = 0; i < roads.Length; i++) {
 				roads[i].Reset();
 			}

@@ -106,7 +106,7 @@ public class Terrain2D : MonoBehaviour
 		{
 			foreach( var touch in touches )
 			{
-				Vector2 p = (Vector2)Camera.main.WorldToScreenPoint(terrainPoints[i]);
+				Vector2 p = Camera.main.WorldToScreenPoint(terrainPoints[i]);
 				Vector3 dir = p - touch.position;
 
 				// Within 50 pixels a touch pushes the point away, harder when closer: at 10 px the

@@ -16,8 +16,7 @@ public class VerletParticle
 	/// </summary>
 	public void Update()
 	{
-		Vector3 velocity = new Vector3();
-		velocity = m_CurrentPos - m_OldPos;
+		Vector3 velocity = m_CurrentPos - m_OldPos;
 		velocity *= m_Damping;
 		
 		m_OldPos = m_CurrentPos;
@@ -80,18 +79,15 @@ public class VerletConstraint
 	
 	public void Update()
 	{
-		Vector3 delta = new Vector3();
 		// A zero-length delta normalises to zero, so coincident particles are not pushed apart.
-		delta = m_ParticleA.m_CurrentPos - m_ParticleB.m_CurrentPos;
-		Vector3 diff = new Vector3();
-		diff = delta;
+		Vector3 delta = m_ParticleA.m_CurrentPos - m_ParticleB.m_CurrentPos;
+		Vector3 diff = delta;
 		diff.Normalize();
 		
 		float distance = delta.magnitude;
 		
 		float offset = m_Length - distance;
-		Vector3 translate = new Vector3();
-		translate = diff * (offset);
+		Vector3 translate = diff * (offset);
 		
 		// The lighter particle moves more; with equal masses each takes half of the correction.
 		float aMagRatio = m_ParticleB.m_Mass / (m_ParticleA.m_Mass + m_ParticleB.m_Mass);
