@@ -21,7 +21,7 @@ public class GrassGenerator : MonoBehaviour
 	void Start ()
 	{
 		// Five vertices per blade on the sphere path, six on the plane path.
-		maxVerts = MaxGrass * (type == GrassType.sphere ? 2 * 2 + 1 : 6);
+		maxVerts = MaxGrass * (type == GrassType.sphere ? 5 : 6);
 		maxIndex = MaxGrass * 6;
 
 		Application.targetFrameRate = 60;

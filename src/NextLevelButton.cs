@@ -16,7 +16,7 @@ public class NextLevelButton : BaseButton
     bool IsNextLevelValid()
     {
         // Level indices stop below 30, and the next index must also be unlocked.
-        if (LevelUnlockLogic.LevelNames != null && LevelUnlockLogic.GetCurrentLevel() + 1 < 30 && LevelUnlockLogic.IsLevelUnlocked(LevelUnlockLogic.GetCurrentLevel() + 1))
+        if (LevelUnlockLogic.LevelNames != null && LevelUnlockLogic.GetCurrentLevel() + 1 < LevelUnlockLogic.maxLevels && LevelUnlockLogic.IsLevelUnlocked(LevelUnlockLogic.GetCurrentLevel() + 1))
         {
             return true;
         }

@@ -25,7 +25,7 @@ public class NextLevelLock : MonoBehaviour {
 	}
 	bool IsNextLevelValid()
     {
-        if (LevelUnlockLogic.LevelNames != null && LevelUnlockLogic.GetCurrentLevel() + 1 < 30 && LevelUnlockLogic.IsLevelUnlocked(LevelUnlockLogic.GetCurrentLevel() + 1))
+        if (LevelUnlockLogic.LevelNames != null && LevelUnlockLogic.GetCurrentLevel() + 1 < LevelUnlockLogic.maxLevels && LevelUnlockLogic.IsLevelUnlocked(LevelUnlockLogic.GetCurrentLevel() + 1))
             return true;
 
         return false;

@@ -9,9 +9,9 @@ public class Terrain2D : MonoBehaviour
 {
 	const int maxSections = 40;
 	/// <summary>
-	/// Six vertices per section (two unshared triangles), so this must stay 6 * maxSections.
+	/// Six vertices per section (two unshared triangles).
 	/// </summary>
-	const int maxVerts = 240; // 6*40
+	const int maxVerts = 6 * maxSections;
 	struct TouchLike
 	{
 		public Vector2 position;
