@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// B1-B4: boot, save, medal rules and the cheat sequence.
+// Boot, save, medal rules and the cheat sequence.
 public class BootTests : SceneTest {
 	static void Boot() { new GameObject("Init").AddComponent<Initialise>(); }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// P1-P3: a level's intro, pickups, end and death, with the scene loaded and reloaded as the game loads it.
+// A level's intro, pickups, end and death, with the scene loaded and reloaded as the game loads it.
 public class LevelFlowTests : SceneTest {
 	static int builds;
 
@@ -144,7 +144,7 @@ public class LevelFlowTests : SceneTest {
 	}
 }
 
-// P4-P7: the character on the stand-in's physics and raycasts, driven through the stand-in Input.
+// The character on the stand-in's physics and raycasts, driven through the stand-in Input.
 public class LevelMoveTests : SceneTest {
 	// A player facing +x on flat ground, a level logic still in its intro, one pickup far away.
 	static CharacterController2D Play(bool special = false) {

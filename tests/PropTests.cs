@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// E1-E7: rotators, small effects, the rope, hair and grass meshes, the galaxy and the fly camera.
+// Rotators, small effects, the rope, hair and grass meshes, the galaxy and the fly camera.
 public class PropEffectTests : SceneTest {
 	internal static void Near(Vector3 e, Vector3 a, float tol = 1e-3f) {
 		Assert.True((e - a).magnitude < tol, $"expected ({e.x}, {e.y}, {e.z}) got ({a.x}, {a.y}, {a.z})");
@@ -249,7 +249,7 @@ public class PropEffectTests : SceneTest {
 	}
 }
 
-// S1-S5 and the Verlet rules: the walker, the ground strip, the ray marcher, the sequencer and the VR helpers.
+// The walker, the ground strip, the ray marcher, the sequencer, the VR helpers and the Verlet rules.
 public class PropSceneTests : SceneTest {
 	static void Near(Vector3 e, Vector3 a, float tol = 1e-3f) { PropEffectTests.Near(e, a, tol); }
 	static void Touch(int frames, params Vector2[] at) {

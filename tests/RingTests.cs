@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Mode = GameGlobals.GameMode;
 
-// R1-R5: the ring game's flow and vehicle buttons, the bird, the quadruped and the follow camera.
+// The ring game's flow and vehicle buttons, the bird, the quadruped and the follow camera.
 public abstract class RingTest : SceneTest {
 	protected RingTest() {
 		GameGlobals.mode = Mode.FrontEnd;

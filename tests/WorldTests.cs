@@ -6,7 +6,7 @@ using Fin = FinalLevelLogic.FinalLevelState;
 using GM = GravityCentre.GravMode;
 using TS = TutorialManager.TutorialState;
 
-// P8-P14: gravity, animation, teleporters, tutorials, the level camera, drop shadows and the final level.
+// Gravity, animation, teleporters, tutorials, the level camera, drop shadows and the final level.
 public abstract class WorldTest : SceneTest {
 	protected CharacterController2D player;
 
