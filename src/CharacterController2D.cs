@@ -672,7 +672,7 @@ public class CharacterController2D : MonoBehaviour
             body.velocity = body.velocity - sidewaysH * vProjected * 0.1f;
         }
 
-        bool isIslowingDown = false;
+        bool isSlowingDown = false;
         // These conditions mean grounded or just off the ground, and not within 0.25s of a jump.
         // Under them the vertical velocity is replaced by a fixed pull of 5 toward the surface,
         // which keeps the character glued over bumps and slopes. The JumpTime guard stops this
@@ -693,7 +693,7 @@ public class CharacterController2D : MonoBehaviour
 
             if (Mathf.Abs(rDir) < 0.01f)
             {
-                isIslowingDown = true;
+                isSlowingDown = true;
                 float vProjected = Vector3.Dot(sidewaysH, body.velocity);
                 body.velocity = body.velocity - sidewaysH * vProjected * 0.9f;
             }
@@ -827,7 +827,7 @@ public class CharacterController2D : MonoBehaviour
         // chosen when the actual position barely changed since the last run pass.
         Vector3 moveVector = transform.position - _prevPosition;
         
-        if(body.velocity.magnitude > 0.2f && moveVector.magnitude>0.01f && !isIslowingDown)
+        if(body.velocity.magnitude > 0.2f && moveVector.magnitude>0.01f && !isSlowingDown)
         {
             animController.SetSpeed( floorVel.magnitude*0.1f);
         }

@@ -27,8 +27,7 @@ public class Circulator : wobbler
 	{
 		// Measures pos from last frame's position, since delta holds this frame's movement.
 		Vector3 relPos = pos - (transform.position - delta);
-		Vector3 rotatedRelPos = relPos;
-		rotatedRelPos = deltaRot * rotatedRelPos;
+		Vector3 rotatedRelPos = deltaRot * relPos;
 		Vector3 del =  rotatedRelPos - relPos;
 		return del + delta;
 	}

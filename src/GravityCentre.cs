@@ -134,8 +134,7 @@ public class GravityCentre : MonoBehaviour
 				Vector3 normal = dir;
 				normal.x = -dir.y;
 				normal.y = dir.x;
-				float closestNum = 0;
-				closestNum = Mathf.Abs (Vector3.Dot (normal, pointList [i].position) - Vector3.Dot (normal, pos));
+				float closestNum = Mathf.Abs (Vector3.Dot (normal, pointList [i].position) - Vector3.Dot (normal, pos));
 
 				if (closestNum < ClosestVal) {
 					ClosestVal = closestNum;

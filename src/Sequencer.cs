@@ -41,12 +41,12 @@ public class Sequencer : MonoBehaviour {
 		//8 squares per bar
 		float secondsPerBeat = 2.0f/8.0f;
 		// Eight steps of 0.25 s each; the index stays in 0 to 7 because localTime is kept below 2.
-		int barIndex = Mathf.FloorToInt(localTime/secondsPerBeat);
+		int stepIndex = Mathf.FloorToInt(localTime/secondsPerBeat);
 		
 		// Each step fires at most once per bar; the list is cleared when the bar wraps.
-		if (triggeredList[barIndex] == false) {
-			triggeredList[barIndex] = true;
-			CheckForSound(barIndex);
+		if (triggeredList[stepIndex] == false) {
+			triggeredList[stepIndex] = true;
+			CheckForSound(stepIndex);
 		}
 	}
 	

@@ -98,16 +98,15 @@ public class wobbler : MonoBehaviour
 
 		MetaPos += velocity;
 
-		Vector3 nuForce;
-		nuForce = new Vector3(Random.value - 0.5f, Random.value - 0.5f, 0);
+		Vector3 randomTarget = new Vector3(Random.value - 0.5f, Random.value - 0.5f, 0);
 
 		// Random target in [-1, 1]; the offset is spring-pulled toward it with 1% velocity damping
 		// each frame.
-		nuForce *= 2;
-		Vector3 dff =(nuForce - MetaPos);
-		dff *=	0.01f * wobbleSpeed;
+		randomTarget *= 2;
+		Vector3 pull =(randomTarget - MetaPos);
+		pull *=	0.01f * wobbleSpeed;
 		velocity *= 0.99f;
-		velocity += dff;
+		velocity += pull;
 
 		// Hook for subclasses to change basePosition before the final position is set.
 		PostWobble();
